@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class AttachmentScript: MonoBehaviour {
+	public	Transform target;
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// target must be assigned. The position is copied every frame with no offset.
+		Vector3 v = target.position;
+		transform.position = v;
+	}
+}
