@@ -324,6 +324,7 @@ public class LobbyScript : MonoBehaviour {
 			if (gameObject.GetComponent<StartGameData>().isHost && isHost && GUI.Button(new Rect(textPosX + 30, 100 + textPosY + 20, 30, 30), "X", closeStyle)) {
 				networkView.RPC("RemovePlayer", RPCMode.All, playerIDs[i]);
 				i--;
+				continue;
 			} 
 			
 			if (teamIDs[i] == 1 && isReadys[i]) {

@@ -84,8 +84,8 @@ public class BotSpellGenerator: MonoBehaviour {
     // Both ratios divide by the max values, so those must be non-zero.
     float healthPercent = me.currentHealth / me.maxHealth;
     float manaPercent = me.currentMana / me.maxMana;
-    string defensiveSpellName = spells[2].GetComponent<_SpellManager>().spellName;
-    string utilitySpellName = spells[3].GetComponent<_SpellManager>().spellName;
+    string defensiveSpellName = spells[1].GetComponent<_SpellManager>().spellName;
+    string utilitySpellName = spells[2].GetComponent<_SpellManager>().spellName;
     // Cast a heal if low health and out of combat
     if(defensiveSpellName == "RehydrationDefense" && timeSinceHit > 2.0f && healthPercent < 0.5f && IsCastable(1)) {
       CastSpell(1);

@@ -93,6 +93,7 @@ public class GameAIScript : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
+		if(classID == 1) BASE_HEALTH *= 1.2f;
 		currentMana = BASE_MANA;
 		currentHealth = BASE_HEALTH;
 		maxHealth = BASE_HEALTH;
@@ -108,7 +109,6 @@ public class GameAIScript : MonoBehaviour
 			gameObject.GetComponent<MovementController>().initialMoveSpeed *= 1.15f;
 			gameObject.GetComponent<MovementController>().jumpHeight *= 1.15f;
 		}
-		if(classID == 1) BASE_HEALTH *= 1.2f;
 		if(classID == 2) MANA_REGENERATION *= 1.2f;
 		GameObject tempEffects = (GameObject) Instantiate(effects, transform.position, Quaternion.identity);
 		tempEffects.GetComponent<EffectManager>().owner = gameObject;
@@ -906,12 +906,12 @@ public class GameAIScript : MonoBehaviour
 		for(int i =0;i<avatars.Length;i++)
 		{
 			GameAIScript curScript = avatars[i].GetComponent<GameAIScript>();
-			Vector3 position = transform.position;
+			Vector3 position = avatars[i].transform.position;
 			if(position.z == 0 && curScript.teamID == 1)
 			{
 				living1Team++;
 			}
-			if(transform.position.z == 0 && curScript.teamID == 2)
+			if(position.z == 0 && curScript.teamID == 2)
 			{
 				living2Team ++;
 			}
@@ -936,7 +936,7 @@ public class GameAIScript : MonoBehaviour
 				{
 					if(assistTagged > 0 && !isBot)
 					{
-						assists ++;
+						curScript.assists ++;
 						curScript.playerExperience += 0.1f * playerRequiredExperience; // for assisting
 						if(!curScript.isBot)
 						{

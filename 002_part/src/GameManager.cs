@@ -51,6 +51,8 @@ public class GameManager : MonoBehaviour {
 		if(scoreTwo < previousS2){
 			increaseBufferT2 += (previousS2-scoreTwo);
 		}
+		previousS1 = scoreOne;
+		previousS2 = scoreTwo;
 
 		// Adds the banked points back so a drop never lowers the effective score.
 		scoreOne = scoreOne + increaseBufferT1;
@@ -215,10 +217,10 @@ public class GameManager : MonoBehaviour {
 			test.a = timer/3;
 			guiTexture.color = test;
 		}
-		// Fades out from three to six seconds, e.g. timer 4.5 gives alpha 1 - 1.5 = -0.5, clamped.
+		// Fades out from three to six seconds, e.g. timer 4.5 gives alpha 1 - 0.5 = 0.5.
 		if(timer>3 && timer<6){
 			Color test = guiTexture.color;
-			test.a = timer/3;
+			test.a = (timer-3)/3;
 			test.a = 1-test.a;
 			guiTexture.color = test;
 		}

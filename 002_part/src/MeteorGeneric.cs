@@ -154,8 +154,7 @@ public class MeteorGeneric : MonoBehaviour {
 						// an enemy takes half.
 						float newDamage = damage * (1 - (distance / aoeRange));
 						
-						// The owner's reaction gets the unreduced damage once for each avatar hit.
-						ownerAI.PerformDamageReaction(damage);
+						ownerAI.PerformDamageReaction(newDamage);
 						avatars[i].networkView.RPC("HitPlayer", RPCMode.AllBuffered, newDamage, classID, ownerAI.playerID);
 						MetricsData.meteorHits++;
 						MetricsData.meteorDamage+=newDamage;
@@ -211,7 +210,7 @@ public class MeteorGeneric : MonoBehaviour {
 		
 		float strengthRank = Mathf.Pow(1.03f, rank);
 		
-		float newDmg = damage + 0.3f*(rank-1);
+		float newDmg = damage + 1.3f*(rank-1);
 		newDmg*=strengthRank;
 		newDmg *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
 		

@@ -67,7 +67,7 @@ public class MovingPlatformsUD : MonoBehaviour{
 		}
 		platformSpeed *= -1;
 		
-		while(decelerationCount <= 10){
+		while(decelerationCount < 10){
 			platformSpeed *= 4;
 			MovePlatform();
 			decelerationCount++; 

@@ -122,13 +122,13 @@ public class RehydrationDefense : MonoBehaviour {
 		int spellLvl = gameObject.GetComponent<_SpellManager>().spellRank;
 		
 		float tempDuration = duration + (.25f*(spellLvl-1));
-		float tempHealingPerSecond = healingPerSecond + (.1f*(spellLvl-1));
+		float tempHealingPerSecond = healingPerSecond + (.35f*(spellLvl-1));
 		
 		string toReturn = "Hydration Cloud\n\nMaterialises a cloud at the target location. While the player is beneath the cloud, they will be periodically healed.";
 		
 		toReturn += "\n";
 		// Healing per second is shown times 10 and truncated.
-		toReturn += "\nHealing Per Second: " + (int)(healingPerSecond*10) + ".";
+		toReturn += "\nHealing Per Second: " + (int)(tempHealingPerSecond*10) + ".";
 		toReturn += "\nDuration: " + tempDuration + " seconds.";
 		return toReturn;
 	}

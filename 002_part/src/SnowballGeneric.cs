@@ -38,8 +38,6 @@ public class SnowballGeneric : MonoBehaviour {
 		Vector3 myPosition = transform.position;
 		transform.position = myPosition;
 		ScaleAttributes();
-		// Reset charge
-		GameObject.FindGameObjectWithTag("SpellCharger").GetComponent<PowerSpellCharge>().isCharging = false;
 		// Calculate Charge time
 		float chargeModifier = 0.5f;
 		if (!gameObject.GetComponent<_SpellManager>().owner.GetComponent<GameAIScript>().isBot) {
@@ -55,7 +53,7 @@ public class SnowballGeneric : MonoBehaviour {
 		velocity = movementVector * startupPush;
 		Debug.Log(velocity);
 		// Player boost
-		playerBoostMovement = GLOBALS.player.GetComponent<MovementController>().velocity;
+		playerBoostMovement = gameObject.GetComponent<_SpellManager>().owner.GetComponent<MovementController>().velocity;
 	}
 	
 	void ScaleAttributes() {
@@ -118,7 +116,7 @@ public class SnowballGeneric : MonoBehaviour {
 			return;
 		}
 		// Calculate this player
-		GameAIScript hittingPlayerScript = GLOBALS.player.GetComponent<GameAIScript>();
+		GameAIScript hittingPlayerScript = gameObject.GetComponent<_SpellManager>().owner.GetComponent<GameAIScript>();
 		GameAIScript charPlayerScript = other.gameObject.GetComponent<GameAIScript>();
 		// Get damage from script
 		float damageToDeal = damagePerSpeed * Vector3.Magnitude(velocity);
