@@ -40,7 +40,7 @@ public static class Program
 				Host.Step();
 				break;
 			}
-			case "screen": Console.WriteLine(Host.ScreenText()); break;
+			case "screen": Host.Step(); Console.WriteLine(Host.ScreenText()); break;
 			case "quit": return 0;
 			default: Console.WriteLine("unknown command: " + line); break;
 			}

@@ -29,5 +29,6 @@ public class LevelSelect : MonoBehaviour
 	
 	void OnGUI()
 	{	
+		levelToLoad = comboBoxList[comboBoxControl.Show()].text;
 	}
 }

@@ -222,7 +222,7 @@ public class FlameTrapUtility : MonoBehaviour {
             MetricsData.flameTrapDamgae += (initialDamage + damagePerSecond * dotDuration) * damageTakenModifier;
 
             // Add damage amplification modifier.
-            otherScript.networkView.RPC("AddDamageMod", RPCMode.All, "Vulnerable", "Player is currently taking additional damage.", damageModifierDuration, damageTakenModifier, 0, 0, 17);
+            otherScript.networkView.RPC("AddDamageMod", RPCMode.All, "Vulnerable", "Player is currently taking additional damage.", damageModifierDuration, damageTakenModifier, false, 0, 17);
 
             // Add damage modifier.
             other.networkView.RPC("AddDOT", RPCMode.All, "Burning", "Unit is currently burning from a flame trap.", dotDuration, myScript.classID, damagePerSecond, 0, 0, myScript.playerID, 17);

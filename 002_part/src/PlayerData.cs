@@ -106,7 +106,7 @@ public class PlayerData : MonoBehaviour{
 	
 	/// <summary>
 	/// Death doesn't remove the player. Health and mana refill to max, deaths is counted, and
-	/// PlatformerController.Spawn must exist on this object.
+	/// MovementController.Respawn must exist on this object.
 	/// </summary>
 	void CheckForDeath(){
 		if(currentHealth <= 0){
@@ -115,7 +115,7 @@ public class PlayerData : MonoBehaviour{
 			currentHealth = maxHealth;
 			currentMana = maxMana;
 			deaths++;
-			gameObject.GetComponent<PlatformerController>().Spawn();
+			gameObject.GetComponent<MovementController>().Respawn();
 		}
 	}
 	

@@ -13,7 +13,7 @@ public class RigidAssign : MonoBehaviour
 
     }
     /// <summary>
-    /// Only remote copies run NetworkRigidbody and get "Remote" appended to their name. The owner's
+    /// Only remote copies run NetworkProjectile and get "Remote" appended to their name. The owner's
     /// copy keeps it disabled.
     /// </summary>
     void OnNetworkInstantiate(NetworkMessageInfo msg)
@@ -21,13 +21,13 @@ public class RigidAssign : MonoBehaviour
 
         if (networkView.isMine)
         {
-            NetworkRigidbody ab = (NetworkRigidbody)gameObject.GetComponent("NetworkRigidbody");
+            NetworkProjectile ab = (NetworkProjectile)gameObject.GetComponent("NetworkProjectile");
             ab.enabled = false;
         }
         else
         {
             name = name + "Remote";
-            NetworkRigidbody ab = (NetworkRigidbody)gameObject.GetComponent("NetworkRigidbody");
+            NetworkProjectile ab = (NetworkProjectile)gameObject.GetComponent("NetworkProjectile");
             ab.enabled = true;
         }
     }

@@ -1,0 +1,72 @@
+using UnityEngine;
+
+/// <summary>
+/// Map crystal that, once per tick, stacks a damage reduction buff on owned avatars standing at
+/// it while helpful, or deals a share of max health while harmful. GameManager.ToggleCrystals
+/// flips it.
+/// </summary>
+public class DamageReductionCrystal : MonoBehaviour {
+	
+	public bool helpful = true;
+	public GameObject cryModel;
+	public GameObject lighting;
+	
+	public float tickDuration = 1;
+	public float basePercent = 0.05f;
+	public float damageTakenModifier = 0.9f;
+	
+	private float tickTimer = 0;
+	
+	// Update is called once per frame
+	void Update () {
+		tickTimer += Time.deltaTime;
+	}
+	
+	private void PerformHelpfulActions(GameAIScript gs) {
+		int buffCount = 1;
+		for(int i = 0; i < gs.activeDamageTakenBuffs.Count; i++) {
+			// Once the full buff is present no more stacks are added until it is gone.
+			if(gs.activeDamageTakenBuffs[i].buffName == "Resonating Tenacity!") {
+				return;
+			}
+			if(gs.activeDamageTakenBuffs[i].buffName == "Resonating Tenacity") {
+				buffCount = gs.activeDamageTakenBuffs[i].numCharges + 1;
+			}
+		}
+		
+		float multiplier = Mathf.Pow(damageTakenModifier, buffCount);
+		gs.RemoveDamageReductionBuffsWithName("Resonating Tenacity");
+		if(buffCount >= 5) {
+			gs.activeDamageTakenBuffs.Add(new DamageTakenBuff("Resonating Tenacity!", "Damage taken greatly reduced by a crystal.", 10, multiplier, true, 0, GLOBALS.damageReductBuffFull));
+		} else {
+			// The 2-second duration lets the stacks lapse when the player leaves the crystal.
+			gs.activeDamageTakenBuffs.Add(new DamageTakenBuff("Resonating Tenacity", "Damage taken reduced by a crystal.", 2, multiplier, true, buffCount, GLOBALS.damageReductBuff));
+		}
+	}
+	
+	void OnTriggerStay(Collider other) {
+		// Only the owner of an avatar applies its effects, so each player is affected once.
+		if(other.tag != "NetworkAvatar" || !other.networkView.isMine) {
+			return;
+		}
+		
+		if(!GLOBALS.crystalTooltipDisplayed && other.gameObject == GLOBALS.player) {
+			GLOBALS.crystalTooltipDisplayed = true;
+			GameObject.FindGameObjectWithTag("TutorialMessager").GetComponent<Typewriter>().DisplayMessage(GLOBALS.crystalDescription);
+		}
+		
+		if(tickTimer > tickDuration) {
+			tickTimer = 0;
+			GameAIScript gs = other.GetComponent<GameAIScript>();
+			
+			if(helpful) {
+				PerformHelpfulActions(gs);
+			} else {
+				gs.DamagePlayer(gs.maxHealth * basePercent, -1);
+				if(GLOBALS.player == other.gameObject) {
+					GameObject.FindGameObjectWithTag("BloodyBorder").GetComponent<BloodyBorderController>().FlashEffect();
+				}
+			}
+		}
+	}
+}

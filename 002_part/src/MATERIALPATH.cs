@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Indices into GLOBALS.gameTextures
+public enum MATERIALPATH {
+	WOODSHIELD = 10
+}
