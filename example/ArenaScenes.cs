@@ -250,8 +250,8 @@ public static partial class Scenes
 		GameObject go = Make("PostGameLobby", "PostGameLobby");
 		Add<NetworkView>(go);
 		PostGameLobby lobby = Add<PostGameLobby>(go);
-		lobby.originalWidth = 1280;
-		lobby.originalHeight = 1000;
+		lobby.originalWidth = 1440;
+		lobby.originalHeight = 900;
 		lobby.classTextures = new Texture[] { Art("FireClass"), Art("WaterClass"), Art("NatureClass") };
 		lobby.teamBackground = Art("teamBackground");
 		lobby.textStyle = new GUIStyle();
@@ -409,7 +409,6 @@ public static partial class Scenes
 	static void TutorialScene ()
 	{
 		GameObject guide = Make("Guide");
-		guide.transform.position = Vector3.zero;
 		GameObject camera = Make("MainCamera", "MainCamera");
 		Add<Camera>(camera);
 		Add<PlatformerCameraScript>(camera).transformToFollow = guide.transform;

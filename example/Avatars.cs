@@ -42,13 +42,15 @@ public static class Avatars
 		Scenes.Add<NetworkDataSetup>(go);
 
 		// The model: Animation with "walk" and "doublejump", a body the team colour and Wooden Form
-		// paint, and an arm holding the staff whose eighth material shows the class colour.
+		// paint, and a hand bone the arm keeps to, holding the staff whose eighth material shows the class.
 		GameObject model = Scenes.Make("Mage", "Untagged", go);
 		Scenes.Add<Animation>(model);
 		GameObject mesh = Scenes.Make("Body", "Untagged", model);
 		Scenes.Add<SkinnedMeshRenderer>(mesh).materials = Materials(1);
+		GameObject hand = Scenes.Make("Hand", "Untagged", model);
+		hand.transform.localPosition = new Vector3(0, 0.5f, 0);
 		GameObject arm = Scenes.Make("Arm", "Untagged", go);
-		arm.transform.localPosition = new Vector3(0, 0.5f, 0);
+		Scenes.Add<AttachmentScript>(arm).target = hand.transform;
 		Scenes.Add<ArmFollower>(arm);
 		GameObject staff = Scenes.Make("Staff", "Untagged", arm);
 		Scenes.Add<MeshRenderer>(staff).materials = Materials(8);
@@ -77,7 +79,7 @@ public static class Avatars
 		Scenes.Add<CheckCreatureLiving>(go).deathEffect = ai.deathEffect;
 
 		MovementController mc = Scenes.Add<MovementController>(go);
-		mc.isAlive = true;
+		mc.isAlive = isBot;	// Instantiate's Respawn brings the own avatar alive; remote copies only follow the network
 		mc.initialMoveSpeed = 80;
 		mc.currentWalkSpeed = 80;
 		mc.gravity = 60;
@@ -89,7 +91,7 @@ public static class Avatars
 		mc.turnFactor = 2;
 		mc.groundedPast = new bool[5];
 		mc.amt = 1;
-		mc.blarg = 1;
+		mc.blarg = 2;	// a blocked bot jumps; it turns on its random timer or a TerrainCollider trigger
 
 		HealthBarInstantiator bars = Scenes.Add<HealthBarInstantiator>(go);
 		bars.healthBar = Bar("HealthBar", HealthBarPos.BAR_TYPE.Health, 2.2f);

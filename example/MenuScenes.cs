@@ -38,7 +38,6 @@ public static partial class Scenes
 		MainMenu script = Add<MainMenu>(menu);
 		script.buttonRollover = new AudioClip { name = "buttonRollover" };
 		script.buttonPress = new AudioClip { name = "buttonPress" };
-		script.backgroundTexture = new Texture { name = "optionsBackground" };
 	}
 
 	// The Server object: connection screen, lobby, level choice and match start. It keeps itself
@@ -60,10 +59,8 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++)
 			lobby.classContent[i] = new GUIContent(new Texture { name = lobby.classNames[i] + "Class" }, lobby.classNames[i] + " mage");
 		lobby.spellContent = new GUIContent[18];
-		for (int i = 0; i < 18; i++) {
-			_SpellManager spell = SpellPrefabs.spellLists[i].GetComponent<_SpellManager>();
-			lobby.spellContent[i] = new GUIContent(SpellPrefabs.iconLists[i], spell.spellName + "\n" + spell.spellDescription);
-		}
+		for (int i = 0; i < 18; i++)
+			lobby.spellContent[i] = new GUIContent(SpellPrefabs.iconLists[i], SpellPrefabs.spellLists[i].GetComponent<_SpellManager>().spellDescription);
 		lobby.spellBackground = new Texture[] { new Texture { name = "offensiveBackground" }, new Texture { name = "defensiveBackground" }, new Texture { name = "utilityBackground" } };
 		lobby.offensiveDescription = "Offensive spell";
 		lobby.defensiveDescription = "Defensive spell";
@@ -77,7 +74,10 @@ public static partial class Scenes
 		levels.comboBoxList = new GUIContent[Levels.Length];
 		for (int i = 0; i < Levels.Length; i++)
 			levels.comboBoxList[i] = new GUIContent(Levels[i]);
-		Add<NetworkLevelLoad>(server).startDelay = 5;
+		NetworkLevelLoad load = Add<NetworkLevelLoad>(server);
+		load.startDelay = 5;
+		load.originalWidth = 1440;	// the lobby's layout: Start Game takes the Ready button's place
+		load.originalHeight = 900;
 		Add<UDPConnectionGUI>(server);
 	}
 

@@ -25,6 +25,12 @@ public static class Program
 			switch (words[0]) {
 			case "wait": Host.Run(float.Parse(arg)); break;
 			case "click": Host.Click(arg); Host.Step(); break;
+			case "clickat": {
+				string[] xy = arg.Split(' ');
+				Host.ClickAt(float.Parse(xy[0]), float.Parse(xy[1]));
+				Host.Step();
+				break;
+			}
 			case "type": Host.Type(arg); Host.Step(); break;
 			case "press": Host.Tap(arg); Host.Step(); break;
 			case "hold": Host.Press(arg); Host.Step(); break;

@@ -81,7 +81,7 @@ public static class SpellPrefabs
 		shotgun.numberOfShells = 6; shotgun.totalAngleDifference = 0.6f; shotgun.shell = shell.gameObject;
 		shotgun.damage = 0.5f; shotgun.range = 12f; shotgun.speed = 30f; shotgun.lifetime = 0.5f;
 
-		EtherealStateDefense pulse = Spell<EtherealStateDefense>("Untagged", 0.5f, 8f, 15f, "A growing wave that hurts and knocks back the first enemy it meets.");
+		EtherealStateDefense pulse = Spell<EtherealStateDefense>("Untagged", 1f, 8f, 15f, "A growing wave that hurts and knocks back the first enemy it meets.");
 		pulse.expandRate = 20f; pulse.minSize = 1f; pulse.maxSize = 8f; pulse.damage = 0.8f; pulse.damageReduction = 0.5f; pulse.knockbackVector = 20f;
 
 		RehydrationDefense cloud = Spell<RehydrationDefense>("Untagged", 0f, 12f, 20f, "A cloud over the player that heals allies beneath it.");

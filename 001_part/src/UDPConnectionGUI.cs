@@ -13,15 +13,9 @@ public class UDPConnectionGUI : MonoBehaviour {
 		GetComponent<StartGameData>().isHost = GameObject.FindWithTag("MainMenu").GetComponent<MainMenu>().isHost;
 	}
 	
-	void Update() {
-		//The lobby clears connected when the host stops answering
-		if (!connected && Network.isClient) {
-			PerformDisconnectActions();
-		}
-	}
-	
 	void OnGUI() {
-		if (GUI.Button(new Rect(10, 10, 150, 40), "Main Menu")) {
+		//The lobby clears connected when the host stops answering
+		if (GUI.Button(new Rect(10, 10, 150, 40), "Main Menu") || (!connected && Network.isClient)) {
 			PerformDisconnectActions();
 		}
 		

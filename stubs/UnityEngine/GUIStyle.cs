@@ -29,12 +29,14 @@ namespace UnityEngine
 		public GUIContent(GUIContent src) : this(src.text, src.image, src.tooltip) { }
 	}
 
+	[System.Serializable]
 	public class GUIStyleState
 	{
 		public Texture2D background;
 		public Color textColor = Color.black;
 	}
 
+	[System.Serializable]
 	public class GUIStyle
 	{
 		public string name = "";

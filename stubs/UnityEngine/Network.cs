@@ -102,7 +102,7 @@ namespace UnityEngine
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
 			bool client = Network.peerType == NetworkPeerType.Client;
-			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered || (mode == RPCMode.Server && client))
+			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered || client)
 				Debug.Log("RPC " + name + " to " + mode + " (no other peer here)");
 			if (mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && !client))
 				Network.Dispatch(this, name, args ?? new object[0]);
