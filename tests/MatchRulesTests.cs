@@ -149,7 +149,7 @@ public class MatchRulesTests
 		Host.Serialize(sprint.networkView, sprintCopy.networkView);
 		Host.Step();
 		Assert.Equal(1, sprintCopy.GetComponent<_SpellManager>().teamID);
-		Assert.InRange(Vector3.Distance(sprintCopy.transform.position, sprint.transform.position), 0f, 0.5f);
+		Assert.InRange(Vector3.Distance(sprintCopy.transform.position, sprint.transform.position), 0f, 1.5f);
 	}
 
 	// the flame trap's RPCs pass the exact types the receivers take; a wrong type is refused

@@ -264,7 +264,7 @@ namespace UnityEngine
 		static void Observe(NetworkView v, BitStream stream, NetworkView sender)
 		{
 			MonoBehaviour b = v.observed as MonoBehaviour;
-			if (b != null && b) Host.Call(b, "OnSerializeNetworkView", stream, new NetworkMessageInfo { timestamp = time, sender = sender.owner, networkView = v });
+			if (b != null && b && b.started) Host.Call(b, "OnSerializeNetworkView", stream, new NetworkMessageInfo { timestamp = time, sender = sender.owner, networkView = v });
 		}
 		// the owner's observed script writes a stream that the remote view's script then reads
 		internal static void Serialize(NetworkView owner, NetworkView remote)
