@@ -68,33 +68,27 @@ public static partial class Scenes
 		Add<ArenaMasterCollider>(Block("TeleportLeft", "TeleportLocation", new Vector3(-284, -107, 0), new Vector3(4, 6, 20), true)).val = 1;
 		Add<ArenaMasterCollider>(Block("TeleportRight", "TeleportLocation", new Vector3(-136, -107, 0), new Vector3(4, 6, 20), true)).val = -1;
 
-		GameObject swiftness = Crystal("MovementCrystal", -240, Color.yellow);
-		MovementCrystal movement = Add<MovementCrystal>(swiftness);
-		movement.cryModel = swiftness.transform.Find("Model").gameObject;
-		movement.lighting = swiftness.transform.Find("Light").gameObject;
-		GameObject tenacity = Crystal("DamageReductionCrystal", -210, Color.green);
-		DamageReductionCrystal reduction = Add<DamageReductionCrystal>(tenacity);
-		reduction.cryModel = tenacity.transform.Find("Model").gameObject;
-		reduction.lighting = tenacity.transform.Find("Light").gameObject;
-		GameObject speed = Crystal("CooldownCrystal", -180, Color.cyan);
-		CooldownCrystal cooldown = Add<CooldownCrystal>(speed);
-		cooldown.cryModel = speed.transform.Find("Model").gameObject;
-		cooldown.lighting = speed.transform.Find("Light").gameObject;
+		PlaceCrystal<MovementCrystal>("MovementCrystal", -240, Color.yellow);
+		PlaceCrystal<DamageReductionCrystal>("DamageReductionCrystal", -210, Color.green);
+		PlaceCrystal<CooldownCrystal>("CooldownCrystal", -180, Color.cyan);
 		Mushroom("Mushroom1", -225);
 		Mushroom("Mushroom2", -195);
 	}
 
 	// A crystal's trigger with its model (renderer) and light, which GameManager.ToggleCrystals recolours.
-	static GameObject Crystal (string name, float x, Color color)
+	static void PlaceCrystal<T> (string name, float x, Color color) where T : Crystal
 	{
 		GameObject crystal = Block(name, "Crystal", new Vector3(x, -108.5f, 0), new Vector3(3, 3, 20), true);
 		GameObject model = Make("Model", "Untagged", crystal);
 		Add<MeshRenderer>(model).material = new Material();
 		model.renderer.material.color = color;
-		Light light = Add<Light>(Make("Light", "Untagged", crystal));
+		GameObject lighting = Make("Light", "Untagged", crystal);
+		Light light = Add<Light>(lighting);
 		light.color = color;
 		light.intensity = 4;
-		return crystal;
+		T script = Add<T>(crystal);
+		script.cryModel = model;
+		script.lighting = lighting;
 	}
 
 	static void Mushroom (string name, float x)
@@ -108,7 +102,7 @@ public static partial class Scenes
 		logic.percentManaReturn = 0.3f;
 	}
 
-	// Job 25's practice enemies, on a ledge reached from the lift: a turret, a fireball caster
+	// The practice enemies, on a ledge reached from the lift: a turret, a fireball caster
 	// guarding a training monster, and a fire trap.
 	static void PracticeLedge ()
 	{

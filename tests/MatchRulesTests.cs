@@ -146,6 +146,7 @@ public class MatchRulesTests
 		Play.Tap("Utility Spell");
 		GameObject sprint = Live<FlameSprintUtility>()[0].gameObject;
 		GameObject sprintCopy = Play.RemoteCopy(SpellPrefabs.spellLists[4], Vector3.zero);
+		Host.Step();
 		Host.Serialize(sprint.networkView, sprintCopy.networkView);
 		Host.Step();
 		Assert.Equal(1, sprintCopy.GetComponent<_SpellManager>().teamID);

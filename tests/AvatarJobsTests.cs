@@ -1,0 +1,297 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Jobs 7, 8, 9, 14, 15, 17, 19 and 24 of JOBS.md: the match from Start Game on, played as a player does.
+public class AvatarJobsTests
+{
+	static GameObject Tagged (string tag) { return GameObject.FindWithTag(tag); }
+
+	static T One<T> () where T : Object { return (T)Object.FindObjectsOfType(typeof(T))[0]; }
+
+	static string Text<T> () where T : Component { return One<T>().guiText.text; }
+
+	// from the lobby: Start Game, then frames until the own avatar exists; returns the scenes seen on the way
+	static List<string> StartGame ()
+	{
+		Play.Run(0.5f);
+		Play.Click("Start Game");
+		List<string> levels = new List<string> { Host.loadedLevel };
+		for (int i = 0; i < 60 * 20 && GLOBALS.player == null; i++) {
+			Host.Step();
+			if (levels[levels.Count - 1] != Host.loadedLevel)
+				levels.Add(Host.loadedLevel);
+		}
+		return levels;
+	}
+
+	static void Hit (GameAIScript who, float damage, int byID)
+	{
+		who.networkView.RPC("HitPlayer", RPCMode.All, damage, 0, byID);
+	}
+
+	// puts the cursor on a point of the world
+	static void Aim (Vector3 at)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(at);
+		Host.MoveMouse(p.x, p.y);
+	}
+
+	[Fact]
+	public void Job07StartGameLoadsTheLevelWithTheLobbysChoicesAndBots ()
+	{
+		Play.HostLobby();
+		Play.Click("Water mage");
+		Play.Click("Team 2");
+		Play.Click(SpellPrefabs.spellLists[7].GetComponent<_SpellManager>().spellDescription);	// Water Shotgun
+		Play.AddBot(1);
+		Play.AddBot(2);
+		LobbyScript lobby = Tagged("Server").GetComponent<LobbyScript>();
+		StartGameData data = Tagged("Server").GetComponent<StartGameData>();
+		List<string> levels = StartGame();
+		Assert.Equal(new[] { "LevelLoader", Scenes.Levels[0] }, levels.GetRange(levels.Count - 2, 2));
+
+		GameAIScript me = Play.AI();
+		Assert.Equal(new[] { 2, 1, data.playerID }, new[] { me.teamID, me.classID, me.playerID });
+		Assert.Equal(Tagged("RespawnTeam2").transform.position.x, me.transform.position.x, 3);
+		GameObject[] library = Tagged("SpellLibrary").GetComponent<SpellLibrary>().spellLists;
+		GameObject[] spells = me.GetComponent<SpellGenerator>().spells;
+		Assert.Same(library[7], spells[0]);
+		Assert.Same(library[8], spells[1]);
+		Assert.Same(library[10], spells[2]);
+
+		List<GameAIScript> bots = Play.All(true);
+		Assert.Equal(2, bots.Count);
+		foreach (GameAIScript bot in bots) {
+			int i = lobby.playerIDs.IndexOf(bot.playerID);
+			Assert.Equal(lobby.teamIDs[i], bot.teamID);
+			Assert.Equal(lobby.playerNames[i], bot.playerName);
+			Assert.Equal(Tagged("RespawnTeam" + bot.teamID).transform.position.x, bot.transform.position.x, 3);
+		}
+	}
+
+	[Fact]
+	public void Job08CountdownHoldsEveryoneThenTheMasterAndControl ()
+	{
+		Play.HostLobby();
+		Play.AddBot(2);
+		StartGame();
+		GameStartCountdown countdown = One<GameStartCountdown>();
+		GameAIScript me = Play.AI(), bot = Play.All(true)[0];
+		float x = me.transform.position.x, botX = bot.transform.position.x;
+		Host.SetAxis("Movement", 1);
+		List<string> shown = new List<string>();
+		while (!countdown.gameBegun) {
+			Host.Step();
+			Host.Drawn label = Host.drawn.Find(d => d.kind == "label" && d.rect.width == UnityEngine.Screen.width);
+			if (label != null && !shown.Contains(label.text)) {
+				shown.Add(label.text);
+				Assert.Equal(label.text == "1", Tagged("ArenaMaster") != null);
+			}
+			Assert.False(me.GetComponent<MovementController>().canControl);
+			Assert.Equal(x, me.transform.position.x, 3);
+			Assert.Equal(botX, bot.transform.position.x, 3);
+		}
+		Assert.Equal(new[] { "5", "4", "3", "2", "1" }, shown);
+		Assert.True(me.GetComponent<MovementController>().canControl);
+		Assert.True(Tagged("SpellCharger").GetComponent<PowerSpellCharge>().enabled);
+		Play.Run(0.5f);
+		Assert.True(me.transform.position.x > x + 2);
+		Assert.NotEqual(botX, bot.transform.position.x);
+	}
+
+	[Fact]
+	public void Job09WalkJumpDoubleJumpFaceTheMouseAndTheCameraFollows ()
+	{
+		Play.Match(0, 0);
+		GameAIScript me = Play.AI();
+		MovementController mc = me.GetComponent<MovementController>();
+		Vector3 start = me.transform.position;
+		Host.MoveMouse(1100, 360);
+		Host.SetAxis("Movement", 1);
+		Play.Run(1);
+		Host.SetAxis("Movement", 0);
+		Assert.True(me.transform.position.x > start.x + 5);
+		Assert.Equal(start.y, me.transform.position.y, 2);
+		Assert.Equal(90f, me.transform.eulerAngles.y, 1);
+		Assert.Equal(me.transform.position + new Vector3(0, 3, -30), Camera.main.transform.position);
+		Host.MoveMouse(100, 360);
+		Play.Run(0.1f);
+		Assert.Equal(270f, me.transform.eulerAngles.y, 1);
+
+		// one jump peaks about v^2 / 2g up; a second in the air goes on rising from there
+		Play.Run(1);
+		float ground = me.transform.position.y, peak = mc.jumpHeight * mc.jumpHeight / (2 * mc.gravity);
+		Play.Tap("Jump");
+		Play.Run(0.3f);
+		float first = me.transform.position.y;
+		Assert.True(first > ground + 3);
+		Play.Tap("Jump");
+		Play.Run(0.3f);
+		Assert.True(me.transform.position.y > ground + peak + 2);
+		Assert.True(mc.hasDoubleJumped);
+	}
+
+	[Fact]
+	public void Job14ABotsSpellHurtsAndTheKillGivesCreditMessageAndALevel ()
+	{
+		Play.Match(0, 1);
+		GameAIScript me = Play.AI(), foe = Play.All(true)[0];
+		foe.transform.position = me.transform.position + new Vector3(6, 0, 0);
+		float hp = me.currentHealth;
+		for (int i = 0; i < 180 && me.currentHealth >= hp; i++)
+			Host.Step();
+		Assert.True(me.currentHealth < hp);
+		Play.Run(1.1f);
+		Assert.NotEmpty(me.damageText);
+		Assert.Contains(Host.drawn, d => d.kind == "label" && d.text == me.damageText[0].text);
+
+		// my flames on the bot until it falls: the kill, its message, the experience and a level
+		me.playerExperience = 70;
+		Host.Press("Auto Attack");
+		for (int i = 0; i < 60 * 20 && !foe.isDead; i++) {
+			Aim(foe.transform.position);
+			Host.Step();
+		}
+		Host.Release("Auto Attack");
+		Host.Step();
+		Assert.Equal(1, me.kills);
+		Assert.Contains("Alice has slain " + foe.playerName + "!", Tagged("GameMessager").guiText.text);
+		Assert.StartsWith("+", Tagged("ExperienceViewer").guiText.text);
+		Assert.Equal(2, me.playerLevel);
+		Assert.Equal(3, me.statPoints);
+		Assert.Contains(me.audio.played, c => c.name == "levelUp");
+	}
+
+	[Fact]
+	public void Job15AfterDeathTheStatScreenThenRespawnAtTheSpawnWithThePoints ()
+	{
+		Play.Match(0, 1);
+		GameAIScript me = Play.AI(), foe = Play.All(true)[0];
+		MovementController mc = me.GetComponent<MovementController>();
+		me.playerExperience = me.playerRequiredExperience;
+		Play.Run(0.1f);
+		Hit(me, 1000, foe.playerID);
+		Play.Run(1.9f);
+		Assert.DoesNotContain("Points Available", Play.Screen());
+		Play.Run(0.2f);
+		Assert.Contains("Points Available: 3", Play.Screen());
+
+		// movement is row 7: + twice, - once
+		float speed = mc.initialMoveSpeed;
+		Play.Click("Raises movement speed and jump height.");
+		Play.Click("Raises movement speed and jump height.");
+		Play.Click("-", 7);
+		Assert.Contains("Points Available: 2", Play.Screen());
+		Play.Click("Respawn");
+		Assert.True(me.isDead);
+		Play.Run(10);
+		Play.Click("Respawn");
+		Assert.False(me.isDead);
+		Assert.True(mc.isAlive);
+		Assert.Equal(Tagged("RespawnTeam1").transform.position.x, me.transform.position.x, 3);
+		Assert.Equal(0f, me.transform.position.z);
+		Assert.Equal(speed + 5, mc.initialMoveSpeed, 3);
+		Assert.DoesNotContain("Points Available", Play.Screen());
+	}
+
+	[Fact]
+	public void Job17BotsPickTheirClassSpellsWalkCastInRangeAndComeBackStronger ()
+	{
+		Play.Match(0, 1);
+		GameAIScript me = Play.AI(), bot = Play.All(true)[0];
+		BotSpellGenerator gen = bot.GetComponent<BotSpellGenerator>();
+		int c = bot.classID * 7;
+		for (int slot = 0; slot < 3; slot++)
+			Assert.Contains(System.Array.IndexOf(gen.potentialSpells, gen.spells[slot]), new[] { c + 2 * slot, c + 2 * slot + 1 });
+		Assert.Same(gen.potentialSpells[c + 6], gen.spells[3]);
+
+		// it walks; with me out of range it does not fire its auto attack, in range it fires at me
+		float x = bot.transform.position.x;
+		string auto = gen.spells[3].GetComponent<_SpellManager>().spellName;
+		System.Func<_SpellManager> shot = () => System.Array.Find(Object.FindObjectsOfType(typeof(_SpellManager)),
+			s => ((_SpellManager)s).owner == bot.gameObject && ((_SpellManager)s).spellName == auto) as _SpellManager;
+		Play.Run(1);
+		Assert.NotEqual(x, bot.transform.position.x);
+		Assert.Null(shot());
+		me.transform.position = bot.transform.position + new Vector3(-20, 0, 0);
+		Host.Step();
+		Host.Step();
+		Assert.NotNull(shot());
+		Assert.True(shot().movementVector.x < -0.9f);
+
+		// slain, it comes back at its spawn after 10 s, tougher and stronger
+		float max = bot.maxHealth;
+		Hit(bot, 1000, me.playerID);
+		Play.Run(9.5f);
+		Assert.True(bot.isDead);
+		Play.Run(0.6f);
+		Assert.False(bot.isDead);
+		Assert.Equal(Tagged("RespawnTeam2").transform.position.x, bot.transform.position.x, 0);
+		Assert.Equal(max + 3.5f, bot.maxHealth, 3);
+		Assert.Equal(1.1f, bot.damageModifier, 3);
+	}
+
+	[Fact]
+	public void Job19TheHudFollowsHealthManaLevelStatsAlliesAndFlashesWhenLow ()
+	{
+		Play.Match(1, 1);
+		GameAIScript me = Play.AI(), ally = Play.All(true).Find(b => b.teamID == 1), foe = Play.All(true).Find(b => b.teamID == 2);
+		Hit(me, me.maxHealth / 2, foe.playerID);
+		Play.Tap("Utility Spell");
+		Host.Step();
+		Assert.Equal((int)(me.currentHealth * 10) + "/" + (int)(me.maxHealth * 10), Text<HealthBarText>());
+		Assert.Equal(100f, One<GUIHealthBar>().guiTexture.pixelInset.width, 1);
+		Assert.InRange(int.Parse(Text<ManaBarText>().Split('/')[0]), (int)me.currentMana - 1, (int)me.currentMana);
+		Assert.InRange(One<GUIManaBar>().guiTexture.pixelInset.width, 200 * me.currentMana / me.maxMana - 1, 200 * me.currentMana / me.maxMana);
+		Assert.True(me.currentMana < 90);
+		Assert.Equal(0f, One<LowHealthFlasher>().guiTexture.color.a);
+
+		me.playerExperience = me.playerRequiredExperience;
+		me.networkView.RPC("AddDamageMod", RPCMode.All, "Tough", "", 5f, 0.8f, true, 0, 0);
+		me.networkView.RPC("ActiveDamageIncMod", RPCMode.All, "Strong", "", 5f, 1.25f, true, 0, 0);
+		me.networkView.RPC("AddMoveBuff", RPCMode.All, "Slow", "", 5f, 0.5f, 0, 0, 0);
+		Hit(me, me.currentHealth * 0.6f / 0.8f, foe.playerID);
+		Play.Run(0.1f);
+		Assert.Equal("2", Text<GUILevel>());
+		Assert.Equal("ARMOR 125", Text<ArmorScript>());
+		Assert.Equal("ATTACK 125", Text<AttackScript>());
+		Assert.Equal("MOVEMENT " + Mathf.RoundToInt(me.GetComponent<MovementController>().initialMoveSpeed * 5), Text<MovementScript>());
+		Assert.True(One<LowHealthFlasher>().guiTexture.color.a > 0.02f);
+		List<string> labels = Host.drawn.FindAll(d => d.kind == "label").ConvertAll(d => d.text);
+		Assert.Contains(ally.playerName, labels);
+		Assert.Contains("Alice", labels);
+		Assert.DoesNotContain(foe.playerName, labels);
+	}
+
+	[Fact]
+	public void Job24ARemoteCopyTakesTheOwnersLevelAndBuffsAndGlidesToItsPlace ()
+	{
+		Play.Match(0, 0);
+		GameAIScript me = Play.AI();
+		me.playerExperience = me.playerRequiredExperience;
+		me.networkView.RPC("AddMoveBuff", RPCMode.All, "Resonating Swiftness", "", 5f, 1.1f, 1, 5, 0);
+		GameObject copy = Play.RemoteCopy(Avatars.SpaceCraft, Vector3.zero);
+		Play.Run(0.1f);
+		Vector3 a = me.transform.position;
+		Host.Serialize(me.networkView, copy.networkView);
+		Host.Step();
+		Assert.Equal(a, copy.transform.position);
+
+		// 0.2 s later the owner is 4 to the right; the copy, 0.1 s behind, glides there
+		me.transform.position = a + new Vector3(4, 0, 0);
+		Play.Run(0.2f);
+		Vector3 b = me.transform.position;
+		Host.Serialize(me.networkView, copy.networkView);
+		Host.Step();
+		Assert.InRange(copy.transform.position.x, a.x + 1, b.x - 1);
+		Play.Run(0.2f);
+		Assert.Equal(b.x, copy.transform.position.x, 2);
+
+		GameAIScript remote = copy.GetComponent<GameAIScript>();
+		Assert.Equal(2, remote.playerLevel);
+		Assert.Equal(3, remote.statPoints);
+		Assert.True(remote.MovementBuffEffect.particleEmitter.emit);
+		Assert.False(remote.cooldownBuffEffect.particleEmitter.emit);
+	}
+}
