@@ -27,29 +27,29 @@ public static class SpellPrefabs
 	{
 		GameObject fireBlast = Explosion("FireExplosion"), waterBlast = Explosion("WaterSplash"), natureBlast = Explosion("NatureBurst");
 
-		MeteorGeneric meteor = Spell<MeteorGeneric>("Projectile", 0.7f, 4f, 25f, "Fires a meteor that explodes on terrain or an enemy, hurting everyone near the blast.");
+		MeteorGeneric meteor = Spell<MeteorGeneric>("Projectile", 0.7f, 4f, 25f, "Meteor: a meteor that explodes on terrain or an enemy, hurting every enemy near the blast.");
 		meteor.damage = 2.5f; meteor.range = 40f; meteor.speed = 20f; meteor.lifetime = 3f; meteor.aoeRange = 6f;
 		meteor.explosionEffect = fireBlast.transform;
 
-		MysticShurikenGeneric boomerang = Spell<MysticShurikenGeneric>("Projectile", 0.6f, 4f, 25f, "Throws a flaming boomerang that flies back to the player, hurting enemies on the way.");
+		MysticShurikenGeneric boomerang = Spell<MysticShurikenGeneric>("Projectile", 0.6f, 4f, 25f, "Scorching Boomerang: a flaming boomerang that flies back to the player, hurting enemies on the way.");
 		boomerang.damage = 1f; boomerang.range = 18f; boomerang.speed = 30f; boomerang.lifetime = 4f;
 		boomerang.explosionEffect = fireBlast.transform;
 
-		FlameShieldDefense shield = Spell<FlameShieldDefense>("Untagged", 1.5f, 12f, 5f, "A shield of flame: no damage taken, mana gained, no moving.");
+		FlameShieldDefense shield = Spell<FlameShieldDefense>("Untagged", 1.5f, 12f, 5f, "Flame Shield: no damage taken and mana gained, but no moving.");
 		shield.duration = 2f;
 
-		FlameCloakDefense cloak = Spell<FlameCloakDefense>("Untagged", 0f, 10f, 15f, "Flames around the player: much less damage taken, a little burning.");
+		FlameCloakDefense cloak = Spell<FlameCloakDefense>("Untagged", 0f, 10f, 15f, "Flame Cloak: much less damage taken, a little burning.");
 		cloak.duration = 4f; cloak.damageTakenModifier = 0.34f; cloak.damageTakenPerSecond = 0.1f;
 
-		FlameSprintEffect patch = Spell<FlameSprintEffect>("Untagged", 0f, 0f, 0f, "A patch of flames.");
+		FlameSprintEffect patch = Spell<FlameSprintEffect>("Untagged", 0f, 0f, 0f, "Flame patch: burns enemies standing in it.");
 		Box(patch.gameObject, new Vector3(1.5f, 0.5f, 2f), Vector3.zero, true);
-		patch.tickDuration = 0.5f; patch.damage = 0.2f; patch.duration = 3f;
+		patch.tickDuration = 0.5f; patch.damage = 0.1f; patch.duration = 2f;
 		Host.Asset(patch.gameObject);
-		FlameSprintUtility sprint = Spell<FlameSprintUtility>("Untagged", 0f, 8f, 15f, "Run much faster at the cost of health, dropping flame patches.");
-		sprint.duration = 3f; sprint.tickDuration = 0.2f; sprint.movementModifier = 1.3f; sprint.damageTakenPerSecond = 0.2f;
+		FlameSprintUtility sprint = Spell<FlameSprintUtility>("Untagged", 0f, 8f, 15f, "Flame Sprint: run much faster at the cost of health, dropping flame patches.");
+		sprint.duration = 3f; sprint.tickDuration = 0.3f; sprint.movementModifier = 1.3f; sprint.damageTakenPerSecond = 0.2f;
 		sprint.spawnedComponent = patch.gameObject;
 
-		FlameTrapUtility flameTrap = Spell<FlameTrapUtility>("Untagged", 0f, 10f, 20f, "A hidden trap that burns an enemy and makes them take more damage.");
+		FlameTrapUtility flameTrap = Spell<FlameTrapUtility>("Untagged", 0f, 10f, 20f, "Seismic Trap: a hidden trap that burns an enemy and makes them take more damage.");
 		flameTrap.initialDamage = 1f; flameTrap.damagePerSecond = 0.3f; flameTrap.dotDuration = 3f;
 		flameTrap.damageModifierDuration = 4f; flameTrap.damageTakenModifier = 1.25f; flameTrap.lifetime = 20f;
 		flameTrap.explosionEffect = fireBlast.transform;
@@ -57,11 +57,11 @@ public static class SpellPrefabs
 		flameTrap.indicators = Textures("FlameTrapTeam1", "FlameTrapTeam2");
 		flameTrap.outlineColors = new Color[] { Color.red, Color.blue };
 
-		FlamethrowerAttack flamethrower = Spell<FlamethrowerAttack>("Projectile", 0.5f, 0.1f, 1f, "A stream of flames.");
+		FlamethrowerAttack flamethrower = Spell<FlamethrowerAttack>("Projectile", 0.5f, 0.1f, 1f, "Flamethrower: a stream of flames.");
 		flamethrower.damage = 0.12f; flamethrower.range = 8f; flamethrower.speed = 25f; flamethrower.lifetime = 0.35f;
 		flamethrower.explosionEffect = fireBlast.transform;
 
-		SnowballGeneric snowball = Spell<SnowballGeneric>("Projectile", 0f, 3f, 20f, "A rolling snowball that hurts more the faster it goes.");
+		SnowballGeneric snowball = Spell<SnowballGeneric>("Projectile", 0f, 3f, 20f, "Snowball: a rolling snowball that hurts more the faster it goes.");
 		snowball.damagePerSpeed = 0.1f; snowball.gravity = -30f; snowball.startupPush = 25f; snowball.lifetime = 3f;
 		snowball.explosionEffect = waterBlast;
 		CharacterController body = snowball.gameObject.AddComponent<CharacterController>();
@@ -74,44 +74,44 @@ public static class SpellPrefabs
 		Sphere(top, 0.3f).center = new Vector3(0f, 0.4f, 0f);
 		top.AddComponent<SnowballWallStop>().fullObject = snowball.gameObject;
 
-		WaterShotgunSpell shell = Spell<WaterShotgunSpell>("Projectile", 0.4f, 0f, 0f, "A water shell.");
+		WaterShotgunSpell shell = Spell<WaterShotgunSpell>("Projectile", 0.4f, 0f, 0f, "Water shell.");
 		shell.explosionEffect = waterBlast.transform;
 		Host.Asset(shell.gameObject);
-		WaterShotgunGeneric shotgun = Spell<WaterShotgunGeneric>("Untagged", 0f, 3f, 20f, "Fires a spread of water shells.");
+		WaterShotgunGeneric shotgun = Spell<WaterShotgunGeneric>("Untagged", 0f, 3f, 20f, "Water Shotgun: a spread of water shells.");
 		shotgun.numberOfShells = 6; shotgun.totalAngleDifference = 0.6f; shotgun.shell = shell.gameObject;
 		shotgun.damage = 0.5f; shotgun.range = 12f; shotgun.speed = 30f; shotgun.lifetime = 0.5f;
 
-		EtherealStateDefense pulse = Spell<EtherealStateDefense>("Untagged", 1f, 8f, 15f, "A growing wave that hurts and knocks back the first enemy it meets.");
+		EtherealStateDefense pulse = Spell<EtherealStateDefense>("Untagged", 1f, 8f, 15f, "Aquatic Pulse: a growing wave that hurts and knocks back the first enemy it meets.");
 		pulse.expandRate = 20f; pulse.minSize = 1f; pulse.maxSize = 8f; pulse.damage = 0.8f; pulse.damageReduction = 0.5f; pulse.knockbackVector = 20f;
 
-		RehydrationDefense cloud = Spell<RehydrationDefense>("Untagged", 0f, 12f, 20f, "A cloud over the player that heals allies beneath it.");
+		RehydrationDefense cloud = Spell<RehydrationDefense>("Untagged", 0f, 12f, 20f, "Water Cloud: a cloud over the player that heals allies beneath it.");
 		Box(cloud.gameObject, new Vector3(4f, 7f, 2f), new Vector3(0f, -3f, 0f), true);
 		cloud.duration = 5f; cloud.healingPerSecond = 0.4f; cloud.tickLength = 0.5f;
 
-		WaterJetpackUtility jetpack = Spell<WaterJetpackUtility>("Projectile", 0.6f, 6f, 15f, "A burst of water that throws the player the other way.");
+		WaterJetpackUtility jetpack = Spell<WaterJetpackUtility>("Projectile", 0.6f, 6f, 15f, "Tidal Boost: a burst of water that throws the player the other way.");
 		jetpack.damage = 0.5f; jetpack.range = 10f; jetpack.speed = 30f; jetpack.lifetime = 0.3f; jetpack.pushbackSpeed = 20f;
 		jetpack.explosionEffect = waterBlast.transform;
 
-		WaterTrapUtility waterTrap = Spell<WaterTrapUtility>("Untagged", 0f, 10f, 20f, "A hidden geyser that hurts and slows an enemy.");
+		WaterTrapUtility waterTrap = Spell<WaterTrapUtility>("Untagged", 0f, 10f, 20f, "Geyser Trap: a hidden geyser that hurts and slows an enemy.");
 		waterTrap.damage = 1f; waterTrap.lifetime = 20f; waterTrap.slowDuration = 3f; waterTrap.movementModifier = 0.5f;
 		waterTrap.explosionEffect = waterBlast.transform;
 		waterTrap.particleEffect = Trap(waterTrap.gameObject, out waterTrap.outline, out waterTrap.indicatorPlane);
 		waterTrap.indicators = Textures("WaterTrapTeam1", "WaterTrapTeam2");
 		waterTrap.outlineColors = new Color[] { Color.red, Color.blue };
 
-		HydrobeamAttack hydrobeam = Spell<HydrobeamAttack>("Projectile", 0.5f, 0.1f, 1f, "A beam of frost that slows.");
+		HydrobeamAttack hydrobeam = Spell<HydrobeamAttack>("Projectile", 0.5f, 0.1f, 1f, "Hydrobeam: a beam of frost that slows.");
 		hydrobeam.damage = 0.1f; hydrobeam.range = 8f; hydrobeam.speed = 25f; hydrobeam.lifetime = 0.35f;
 		hydrobeam.slowModifier = 0.9f; hydrobeam.slowDuration = 1.5f; hydrobeam.maxStacks = 5;
 		hydrobeam.explosionEffect = waterBlast.transform;
 
-		SpikeLance lance = Spell<SpikeLance>("Projectile", 0.5f, 4f, 25f, "A spear that hurts more the farther it flies.");
+		SpikeLance lance = Spell<SpikeLance>("Projectile", 0.5f, 4f, 25f, "Spike Lance: a spear that hurts more the farther it flies.");
 		lance.damage = 1.5f; lance.range = 40f; lance.speed = 35f; lance.lifetime = 1.5f; lance.percentIncreasePer100 = 2f;
 		lance.explosionEffect = natureBlast.transform;
 
-		SpawnedThorn spawnedThorn = Spell<SpawnedThorn>("Projectile", 0.3f, 0f, 0f, "A thorn.");
+		SpawnedThorn spawnedThorn = Spell<SpawnedThorn>("Projectile", 0.3f, 0f, 0f, "Thorn.");
 		spawnedThorn.explosionEffect = natureBlast.transform;
 		Host.Asset(spawnedThorn.gameObject);
-		ThornBombGeneric bomb = Spell<ThornBombGeneric>("Projectile", 0.6f, 4f, 25f, "A bomb that bursts into thorns.");
+		ThornBombGeneric bomb = Spell<ThornBombGeneric>("Projectile", 0.6f, 4f, 25f, "Thorn Bomb: a bomb that bursts into thorns.");
 		bomb.bombRange = 20f; bomb.bombSpeed = 20f; bomb.bombLifetime = 2f; bomb.thornsToSpawn = 8;
 		bomb.thornDamage = 0.4f; bomb.thornRange = 10f; bomb.thornSpeed = 25f; bomb.thornLifetime = 0.5f;
 		bomb.thornObject = spawnedThorn.gameObject;
@@ -122,30 +122,30 @@ public static class SpellPrefabs
 		growth.spawnTime = 0.5f; growth.lifetime = 5f;
 		Box(tree, new Vector3(1.5f, 6f, 2f), new Vector3(0f, 3f, 0f), false);
 		Host.Asset(tree);
-		TreeWallDefense seed = Spell<TreeWallDefense>("Untagged", 0.4f, 10f, 15f, "A seed that grows into a tree wall on terrain.");
+		TreeWallDefense seed = Spell<TreeWallDefense>("Untagged", 0.4f, 10f, 15f, "Tree Wall: a seed that grows into a tree on terrain.");
 		seed.range = 15f; seed.speed = 25f; seed.lifetime = 1f; seed.treeObject = tree;
 
-		WoodenFormDefense woodenForm = Spell<WoodenFormDefense>("Untagged", 0f, 12f, 20f, "A shield of wood that absorbs damage.");
+		WoodenFormDefense woodenForm = Spell<WoodenFormDefense>("Untagged", 0f, 12f, 20f, "Wooden Form: a shield of wood that absorbs damage.");
 		woodenForm.duration = 5f; woodenForm.damageTakenModifier = 2f;
 
-		GrapplingVineUtility vine = Spell<GrapplingVineUtility>("Untagged", 0f, 6f, 15f, "A vine that pulls the player to terrain, then a burst of speed.");
+		GrapplingVineUtility vine = Spell<GrapplingVineUtility>("Untagged", 0f, 6f, 15f, "Grappling Vine: a vine that pulls the player to terrain, then a burst of speed.");
 		Box(vine.gameObject, new Vector3(0.3f, 0.3f, 1f), Vector3.zero, true);
 		vine.gameObject.AddComponent<AudioSource>();
 		vine.grappleSpeed = 20f; vine.grappleHit = new AudioClip { name = "grappleHit" };
 
-		NatureTrapUtility natureTrap = Spell<NatureTrapUtility>("Untagged", 0f, 10f, 20f, "A hidden trap that roots and poisons an enemy.");
+		NatureTrapUtility natureTrap = Spell<NatureTrapUtility>("Untagged", 0f, 10f, 20f, "Nature Trap: a hidden trap that roots and burns an enemy.");
 		natureTrap.initialDamage = 0.8f; natureTrap.damagePerSecond = 0.3f; natureTrap.dotDuration = 3f;
 		natureTrap.lifetime = 20f; natureTrap.holdDuration = 1.5f; natureTrap.explosionEffect = natureBlast;
 		natureTrap.particleEffect = Trap(natureTrap.gameObject, out natureTrap.outline, out natureTrap.indicatorPlane);
 		natureTrap.indicators = Textures("NatureTrapTeam1", "NatureTrapTeam2");
 		natureTrap.outlineColors = new Color[] { Color.red, Color.blue };
 
-		PoisonBeamAttack poison = Spell<PoisonBeamAttack>("Projectile", 0.5f, 0.15f, 1.5f, "A beam of poison that stacks.");
+		PoisonBeamAttack poison = Spell<PoisonBeamAttack>("Projectile", 0.5f, 0.15f, 1.5f, "Poison Beam: a beam of poison that stacks.");
 		poison.range = 8f; poison.speed = 25f; poison.lifetime = 0.35f;
 		poison.initialDamage = 0.05f; poison.dotDamagePerSecond = 0.1f; poison.dotDuration = 3f; poison.maxStacks = 5;
 		poison.explosionEffect = natureBlast.transform;
 
-		ThornAttack thornGun = Spell<ThornAttack>("Projectile", 0.3f, 0.1f, 1f, "A barrage of thorns.");
+		ThornAttack thornGun = Spell<ThornAttack>("Projectile", 0.3f, 0.1f, 1f, "Thorn Gun: a barrage of thorns.");
 		thornGun.damage = 0.12f; thornGun.range = 10f; thornGun.speed = 30f; thornGun.lifetime = 0.4f;
 		thornGun.explosionEffect = natureBlast.transform;
 		thorn = Host.Asset(thornGun.gameObject);
@@ -172,7 +172,7 @@ public static class SpellPrefabs
 		Projectile bolt = Shot<Projectile>("Projectile", 0.5f);
 		bolt.explosionEffect = fireBlast.transform;
 		projectile = Host.Asset(bolt.gameObject);
-		BotAttack slowShot = Spell<BotAttack>("Projectile", 0.5f, 0f, 0f, "A slowing shot.");
+		BotAttack slowShot = Spell<BotAttack>("Projectile", 0.5f, 0f, 0f, "Slowing shot.");
 		slowShot.speed = 15f; slowShot.range = 20f; slowShot.lifetime = 2f;
 		slowShot.slowModifier = 0.8f; slowShot.slowDuration = 2f; slowShot.maxStacks = 3; slowShot.explosionEffect = waterBlast.transform;
 		botAttack = Host.Asset(slowShot.gameObject);

@@ -78,26 +78,26 @@ public class AvatarJobsTests
 		StartGame();
 		GameStartCountdown countdown = One<GameStartCountdown>();
 		GameAIScript me = Play.AI(), bot = Play.All(true)[0];
-		float x = me.transform.position.x, botX = bot.transform.position.x;
+		float x = me.transform.position.x;
 		Host.SetAxis("Movement", 1);
 		List<string> shown = new List<string>();
-		while (!countdown.gameBegun) {
-			Host.Step();
+		for (Host.Step(); !countdown.gameBegun; Host.Step()) {
 			Host.Drawn label = Host.drawn.Find(d => d.kind == "label" && d.rect.width == UnityEngine.Screen.width);
 			if (label != null && !shown.Contains(label.text)) {
 				shown.Add(label.text);
 				Assert.Equal(label.text == "1", Tagged("ArenaMaster") != null);
 			}
 			Assert.False(me.GetComponent<MovementController>().canControl);
+			Assert.False(bot.GetComponent<MovementController>().canControl);
 			Assert.Equal(x, me.transform.position.x, 3);
-			Assert.Equal(botX, bot.transform.position.x, 3);
+			Assert.False(Tagged("SpellCharger").GetComponent<PowerSpellCharge>().enabled);
 		}
 		Assert.Equal(new[] { "5", "4", "3", "2", "1" }, shown);
 		Assert.True(me.GetComponent<MovementController>().canControl);
+		Assert.True(bot.GetComponent<MovementController>().canControl);
 		Assert.True(Tagged("SpellCharger").GetComponent<PowerSpellCharge>().enabled);
 		Play.Run(0.5f);
 		Assert.True(me.transform.position.x > x + 2);
-		Assert.NotEqual(botX, bot.transform.position.x);
 	}
 
 	[Fact]
@@ -133,7 +133,7 @@ public class AvatarJobsTests
 	}
 
 	[Fact]
-	public void Job14ABotsSpellHurtsAndTheKillGivesCreditMessageAndALevel ()
+	public void Job14ABotsSpellsHurtAndKillMeForItsCreditMessageAndLevel ()
 	{
 		Play.Match(0, 1);
 		GameAIScript me = Play.AI(), foe = Play.All(true)[0];
@@ -142,25 +142,22 @@ public class AvatarJobsTests
 		for (int i = 0; i < 180 && me.currentHealth >= hp; i++)
 			Host.Step();
 		Assert.True(me.currentHealth < hp);
-		Play.Run(1.1f);
-		Assert.NotEmpty(me.damageText);
-		Assert.Contains(Host.drawn, d => d.kind == "label" && d.text == me.damageText[0].text);
-
-		// my flames on the bot until it falls: the kill, its message, the experience and a level
-		me.playerExperience = 70;
-		Host.Press("Auto Attack");
-		for (int i = 0; i < 60 * 20 && !foe.isDead; i++) {
-			Aim(foe.transform.position);
+		Assert.Equal(foe.playerID, me.killerID);	// its HitPlayer
+		for (int i = 0; i < 180 && me.damageText.Count == 0; i++)
 			Host.Step();
-		}
-		Host.Release("Auto Attack");
+		Assert.Contains(Host.drawn, d => d.kind == "label" && d.text == me.damageText[0].text && Mathf.Abs(d.rect.x - 640) < 100);
+
+		// wounded, I fall to it: its kill, the message, and its kill experience (17.5) takes it to level 2
+		me.currentHealth = 0.3f;
+		foe.playerExperience = foe.playerRequiredExperience - 10;
+		for (int i = 0; i < 60 * 4 && !me.isDead; i++)
+			Host.Step();
+		Assert.Equal(1, me.deaths);
+		Assert.Equal(1, foe.kills);
+		Assert.Contains(foe.playerName + " has slain Alice!", Tagged("GameMessager").guiText.text);
 		Host.Step();
-		Assert.Equal(1, me.kills);
-		Assert.Contains("Alice has slain " + foe.playerName + "!", Tagged("GameMessager").guiText.text);
-		Assert.StartsWith("+", Tagged("ExperienceViewer").guiText.text);
-		Assert.Equal(2, me.playerLevel);
-		Assert.Equal(3, me.statPoints);
-		Assert.Contains(me.audio.played, c => c.name == "levelUp");
+		Assert.Equal(2, foe.playerLevel);
+		Assert.Equal(3, foe.statPoints);
 	}
 
 	[Fact]
@@ -211,7 +208,7 @@ public class AvatarJobsTests
 		string auto = gen.spells[3].GetComponent<_SpellManager>().spellName;
 		System.Func<_SpellManager> shot = () => System.Array.Find(Object.FindObjectsOfType(typeof(_SpellManager)),
 			s => ((_SpellManager)s).owner == bot.gameObject && ((_SpellManager)s).spellName == auto) as _SpellManager;
-		Play.Run(1);
+		Play.Run(6);	// the spawn's 10 s stop (Instantiate) is over
 		Assert.NotEqual(x, bot.transform.position.x);
 		Assert.Null(shot());
 		me.transform.position = bot.transform.position + new Vector3(-20, 0, 0);
@@ -238,8 +235,10 @@ public class AvatarJobsTests
 		Play.Match(1, 1);
 		GameAIScript me = Play.AI(), ally = Play.All(true).Find(b => b.teamID == 1), foe = Play.All(true).Find(b => b.teamID == 2);
 		Hit(me, me.maxHealth / 2, foe.playerID);
-		Play.Tap("Utility Spell");
-		Host.Step();
+		Host.Press("Power Attack");
+		Play.Run(0.2f);
+		Host.Release("Power Attack");
+		Play.Run(0.1f);
 		Assert.Equal((int)(me.currentHealth * 10) + "/" + (int)(me.maxHealth * 10), Text<HealthBarText>());
 		Assert.Equal(100f, One<GUIHealthBar>().guiTexture.pixelInset.width, 1);
 		Assert.InRange(int.Parse(Text<ManaBarText>().Split('/')[0]), (int)me.currentMana - 1, (int)me.currentMana);

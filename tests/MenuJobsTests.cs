@@ -4,10 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Jobs 1-6, 22 and 23 of JOBS.md: the menus, the lobby and the way out of a match, played as a player does.
-public class MenuJobsTests : System.IDisposable
+public class MenuJobsTests
 {
-	public void Dispose () { System.IO.File.AppendAllText("/tmp/mj.txt", "=== " + Host.loadedLevel + "\n" + string.Join("\n", Host.log.FindAll(l => !Regex.IsMatch(l, @"^\d+ : \d+$"))) + "\n"); }
-
 	// the control the last GUI pass drew with that text or tooltip
 	static Host.Drawn Shown (string textOrTip)
 	{

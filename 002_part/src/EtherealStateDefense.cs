@@ -26,6 +26,7 @@ public class EtherealStateDefense : MonoBehaviour {
 			MetricsData.aquaticPulse++;
 		}
 	
+		owner = gameObject.GetComponent<_SpellManager>().owner;
 		currentSize = minSize;
 		initialSize = transform.localScale;
 		ScaleAttributes();
@@ -60,7 +61,6 @@ public class EtherealStateDefense : MonoBehaviour {
 			DestroyProjectile();
 		}
 		
-		// owner is set only here, so OnTriggerEnter uses the value from the latest Update.
 		owner = gameObject.GetComponent<_SpellManager>().owner;
 		transform.position = owner.transform.position;
 	}

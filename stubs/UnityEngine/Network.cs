@@ -264,7 +264,8 @@ namespace UnityEngine
 		static void Observe(NetworkView v, BitStream stream, NetworkView sender)
 		{
 			MonoBehaviour b = v.observed as MonoBehaviour;
-			if (b != null && b && b.started) Host.Call(b, "OnSerializeNetworkView", stream, new NetworkMessageInfo { timestamp = time, sender = sender.owner, networkView = v });
+			// a disabled observed script still serializes, as in Unity (NetworkProjectileAssign disables the owner's)
+			if (b != null && b && b.awoken && (b.started || !b.enabled)) Host.Call(b, "OnSerializeNetworkView", stream, new NetworkMessageInfo { timestamp = time, sender = sender.owner, networkView = v });
 		}
 		// the owner's observed script writes a stream that the remote view's script then reads
 		internal static void Serialize(NetworkView owner, NetworkView remote)
