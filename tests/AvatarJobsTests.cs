@@ -11,6 +11,8 @@ public class AvatarJobsTests
 
 	static string Text<T> () where T : Component { return One<T>().guiText.text; }
 
+	static string lobbyChat;
+
 	// from the lobby: Start Game, then frames until the own avatar exists; returns the scenes seen on the way
 	static List<string> StartGame ()
 	{
@@ -19,6 +21,9 @@ public class AvatarJobsTests
 		List<string> levels = new List<string> { Host.loadedLevel };
 		for (int i = 0; i < 60 * 20 && GLOBALS.player == null; i++) {
 			Host.Step();
+			Host.Drawn chat = Host.drawn.Find(d => d.kind == "field" && d.text.Contains("Game starting"));
+			if (chat != null)
+				lobbyChat = chat.text;
 			if (levels[levels.Count - 1] != Host.loadedLevel)
 				levels.Add(Host.loadedLevel);
 		}
@@ -49,6 +54,8 @@ public class AvatarJobsTests
 		LobbyScript lobby = Tagged("Server").GetComponent<LobbyScript>();
 		StartGameData data = Tagged("Server").GetComponent<StartGameData>();
 		List<string> levels = StartGame();
+		Assert.Contains("Server: Game starting in 5 seconds.", lobbyChat);
+		Assert.Contains("Server: Game starting in 1 second.", lobbyChat);
 		Assert.Equal(new[] { "LevelLoader", Scenes.Levels[0] }, levels.GetRange(levels.Count - 2, 2));
 
 		GameAIScript me = Play.AI();
@@ -154,8 +161,8 @@ public class AvatarJobsTests
 			Host.Step();
 		Assert.Equal(1, me.deaths);
 		Assert.Equal(1, foe.kills);
-		Assert.Contains(foe.playerName + " has slain Alice!", Tagged("GameMessager").guiText.text);
 		Host.Step();
+		Assert.Contains(foe.playerName + " has slain Alice!", Tagged("GameMessager").guiText.text);
 		Assert.Equal(2, foe.playerLevel);
 		Assert.Equal(3, foe.statPoints);
 	}

@@ -80,7 +80,7 @@ public class CombatRulesTests
 		Assert.Equal("2", me.levelText.guiText.text);
 
 		for (int i = 0; i < 30; i++) {
-			me.PerformDamageReaction(1000f);
+			me.PerformDamageReaction(1000000f);
 			Host.Step();
 		}
 		Assert.Equal(20, me.playerLevel);

@@ -31,18 +31,19 @@ public class MatchRulesTests
 		Assert.InRange(Spent("Utility Spell"), 14.5f, 15f);
 
 		// too little mana for the meteor: the power attack does not even charge
+		Play.Run(1);
 		Play.AI().currentMana = 20;
 		Host.Press("Power Attack");
 		Play.Run(0.5f);
+		Assert.False(GameObject.FindWithTag("SpellCharger").GetComponent<PowerSpellCharge>().isCharging);
 		Host.Release("Power Attack");
 		Host.Step();
-		Assert.False(GameObject.FindWithTag("SpellCharger").GetComponent<PowerSpellCharge>().isCharging);
 		Assert.Empty(Live<MeteorGeneric>());
 	}
 
 	static MeteorGeneric NextMeteor ()
 	{
-		while (Live<MeteorGeneric>().Length == 0)
+		for (int i = 0; i < 300 && Live<MeteorGeneric>().Length == 0; i++)
 			Host.Step();
 		MeteorGeneric meteor = Live<MeteorGeneric>()[0];
 		Host.Step();	// its Start reads the charge
@@ -110,10 +111,9 @@ public class MatchRulesTests
 	public void LobbyAddsAtMostFourATeamWithUniqueNames ()
 	{
 		Play.HostLobby();
-		for (int i = 0; i < 5; i++) {
-			Play.AddBot(1);
-			Play.AddBot(2);
-		}
+		Host.Seed(3);	// a draw where names repeat unless the lobby redraws them
+		for (int i = 0; i < 10; i++)
+			Play.AddBot(i < 5 ? 2 : 1);
 		LobbyScript lobby = GameObject.FindWithTag("Server").GetComponent<LobbyScript>();
 		Assert.Equal(4, lobby.teamIDs.FindAll(t => t == 1).Count);
 		Assert.Equal(4, lobby.teamIDs.FindAll(t => t == 2).Count);

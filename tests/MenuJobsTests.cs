@@ -141,15 +141,18 @@ public class MenuJobsTests
 		Play.Run(0.2f);
 		for (int i = 0; i < 5; i++)
 			Play.AddBot(2);
+		for (int i = 0; i < 3; i++)
+			Play.AddBot(1);
 		Play.Run(4);	// the host's own row joins after the bots
 		LobbyScript lobby = GameObject.FindWithTag("Server").GetComponent<LobbyScript>();
-		Assert.Equal(5, Host.drawn.FindAll(d => d.text == "X").Count);	// four bots at most
-		Assert.Equal(5, new System.Collections.Generic.HashSet<string>(lobby.playerNames).Count);
+		System.IO.File.WriteAllText("/tmp/names.txt", string.Join(",", lobby.playerNames));
+		Assert.Equal(8, Host.drawn.FindAll(d => d.text == "X").Count);	// four a team at most
+		Assert.Equal(8, new System.Collections.Generic.HashSet<string>(lobby.playerNames).Count);
 		Assert.NotNull(Shown("127.0.0.1"));
 
 		Play.Click("X", 0);	// the first row, a bot
 		Host.Step();
-		Assert.Equal(4, Host.drawn.FindAll(d => d.text == "X").Count);
+		Assert.Equal(7, Host.drawn.FindAll(d => d.text == "X").Count);
 		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
 		Assert.True(Shown("Alice").rect.x < 640);
 		Play.Click("Team 2");

@@ -46,6 +46,13 @@ public static class Play
 	// the host's Add Bot of a team (two buttons of one text: team 1 left, team 2 right)
 	public static void AddBot (int team) { Click("Add Bot", team - 1); }
 
+	// in the lobby: the element's button ("Water mage"...), then each spell's button (spellLists index)
+	public static void Choose (string mage, params int[] spells)
+	{
+		Click(mage);
+		foreach (int i in spells) Click(SpellPrefabs.spellLists[i].GetComponent<_SpellManager>().spellDescription);
+	}
+
 	// a key or named button down for one frame
 	public static void Tap (string key) { Host.Tap(key); Host.Step(); }
 
