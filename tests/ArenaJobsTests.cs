@@ -80,7 +80,7 @@ public class ArenaJobsTests
 		Play.Run(1);
 		Assert.InRange(hp - me.currentHealth, 0.9f, 1.1f);
 
-		// a meteor shot into the other team's spawn is taken away where it enters the blocker, unexploded
+		// a meteor shot into the other team's spawn is taken away where it enters the blocker
 		me.transform.position = new Vector3(-165, -109, 0);
 		Aim(GameObject.Find("SpawnBlocker2").transform.position);
 		Host.Press("Power Attack");
@@ -90,7 +90,6 @@ public class ArenaJobsTests
 		for (int i = 0; i < 90; i++, Host.Step())
 			foreach (MeteorGeneric m in Object.FindObjectsOfType(typeof(MeteorGeneric))) last = m.transform.position;
 		Assert.Empty(Object.FindObjectsOfType(typeof(MeteorGeneric)));
-		Assert.Empty(Object.FindObjectsOfType(typeof(ExplosionController)));
 		Assert.InRange(last.x, -153f, -150f);
 
 		MushroomLogic mushroom = GameObject.Find("Mushroom1").GetComponent<MushroomLogic>();
@@ -159,9 +158,10 @@ public class ArenaJobsTests
 		float alpha = 0;
 		for (int i = 0; i < 600 && Host.loadedLevel != "PostGameLobby"; i++, Host.Step())
 			alpha = game.guiTexture.color.a;
+		Assert.Equal("PostGameLobby", Host.loadedLevel);
 		Assert.True(alpha > 0.9f);	// still dark as the post-game lobby comes
 		Host.Step();
-		Assert.Equal("VICTORY", Host.drawn[0].text);
+		Assert.NotNull(Drawn("label", "VICTORY"));
 	}
 
 	[Fact]

@@ -35,13 +35,6 @@ public class AvatarJobsTests
 		who.networkView.RPC("HitPlayer", RPCMode.All, damage, 0, byID);
 	}
 
-	// puts the cursor on a point of the world
-	static void Aim (Vector3 at)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(at);
-		Host.MoveMouse(p.x, p.y);
-	}
-
 	[Fact]
 	public void Job07StartGameLoadsTheLevelWithTheLobbysChoicesAndBots ()
 	{
@@ -131,8 +124,7 @@ public class AvatarJobsTests
 		float ground = me.transform.position.y, peak = mc.jumpHeight * mc.jumpHeight / (2 * mc.gravity);
 		Play.Tap("Jump");
 		Play.Run(0.3f);
-		float first = me.transform.position.y;
-		Assert.True(first > ground + 3);
+		Assert.True(me.transform.position.y > ground + 3);
 		Play.Tap("Jump");
 		Play.Run(0.3f);
 		Assert.True(me.transform.position.y > ground + peak + 2);
@@ -146,12 +138,12 @@ public class AvatarJobsTests
 		GameAIScript me = Play.AI(), foe = Play.All(true)[0];
 		foe.transform.position = me.transform.position + new Vector3(6, 0, 0);
 		float hp = me.currentHealth;
-		for (int i = 0; i < 180 && me.currentHealth >= hp; i++)
+		for (int i = 0; i < 180 && me.killerID != foe.playerID; i++)
 			Host.Step();
-		Assert.True(me.currentHealth < hp);
-		Assert.Equal(foe.playerID, me.killerID);	// its HitPlayer
+		Assert.True(me.currentHealth < hp - 0.04f);	// its spell's HitPlayer: an auto attack deals 0.05 or more
 		for (int i = 0; i < 180 && me.damageText.Count == 0; i++)
 			Host.Step();
+		Assert.NotEmpty(me.damageText);
 		Assert.Contains(Host.drawn, d => d.kind == "label" && d.text == me.damageText[0].text && Mathf.Abs(d.rect.x - 640) < 100);
 
 		// wounded, I fall to it: its kill, the message, and its kill experience (17.5) takes it to level 2

@@ -107,19 +107,6 @@ public class MatchRulesTests
 		Assert.False(me.GetComponent<MovementController>().canControl);
 	}
 
-	[Fact]
-	public void LobbyAddsAtMostFourATeamWithUniqueNames ()
-	{
-		Play.HostLobby();
-		Host.Seed(3);	// a draw where names repeat unless the lobby redraws them
-		for (int i = 0; i < 10; i++)
-			Play.AddBot(i < 5 ? 2 : 1);
-		LobbyScript lobby = GameObject.FindWithTag("Server").GetComponent<LobbyScript>();
-		Assert.Equal(4, lobby.teamIDs.FindAll(t => t == 1).Count);
-		Assert.Equal(4, lobby.teamIDs.FindAll(t => t == 2).Count);
-		Assert.Equal(8, new HashSet<string>(lobby.playerNames).Count);
-	}
-
 	// what the owner's OnSerializeNetworkView writes, a remote copy reads: stats, spell state, position
 	[Fact]
 	public void RemoteCopiesReadWhatTheirOwnersWrote ()
@@ -167,7 +154,7 @@ public class MatchRulesTests
 		float hp = foe.currentHealth;
 		foe.transform.position = trap.transform.position;
 		Host.Step();
-		Assert.True(foe.currentHealth < hp);
+		Assert.InRange(hp - foe.currentHealth, 1f, 1.2f);	// the burst, 1 at rank 1 (x 1.04)
 		Assert.Contains(foe.activeDamageTakenBuffs, b => b.buffName == "Vulnerable" && b.damageTakenModifier == 1.25f);
 		Assert.Contains(foe.activeDots, d => d.buffName == "Burning");
 

@@ -139,13 +139,13 @@ public class MenuJobsTests
 		Play.Click("Host Game");
 		Play.Click("Start Server");
 		Play.Run(0.2f);
+		Host.Seed(2);	// draws in which the bots' names would repeat
 		for (int i = 0; i < 5; i++)
 			Play.AddBot(2);
 		for (int i = 0; i < 3; i++)
 			Play.AddBot(1);
 		Play.Run(4);	// the host's own row joins after the bots
 		LobbyScript lobby = GameObject.FindWithTag("Server").GetComponent<LobbyScript>();
-		System.IO.File.WriteAllText("/tmp/names.txt", string.Join(",", lobby.playerNames));
 		Assert.Equal(8, Host.drawn.FindAll(d => d.text == "X").Count);	// four a team at most
 		Assert.Equal(8, new System.Collections.Generic.HashSet<string>(lobby.playerNames).Count);
 		Assert.NotNull(Shown("127.0.0.1"));
@@ -160,13 +160,13 @@ public class MenuJobsTests
 		Assert.True(Shown("Alice").rect.x > 640);
 
 		StartGameData data = lobby.GetComponent<StartGameData>();
-		string thorn = SpellPrefabs.spellLists[7].GetComponent<_SpellManager>().spellDescription;
+		string second = SpellPrefabs.spellLists[7].GetComponent<_SpellManager>().spellDescription;	// water, offensive, the other choice
 		Play.Click("Water mage");
-		Play.Click(thorn);
+		Play.Click(second);
 		Assert.Equal("Water", data.element);
 		Assert.Equal(new int[] { 7, 8, 10 }, data.chosenSpells);
-		Hover(thorn);
-		Assert.Contains(Host.drawn, d => d.kind == "label" && d.text == thorn);
+		Hover(second);
+		Assert.Contains(Host.drawn, d => d.kind == "label" && d.text == second);
 
 		Host.Drawn input = Host.drawn.FindAll(d => d.kind == "field")[1];
 		Host.ClickAt(input.rect.center.x, input.rect.center.y);
@@ -212,6 +212,7 @@ public class MenuJobsTests
 		string screen = Play.Screen();
 		foreach (string shown in new string[] { "VICTORY", "Team 1", "Team 2", "Alice", bot.playerName, "10 / 0 / 0", "0 / 1 / 0" })
 			Assert.Contains(shown, screen);
+		Assert.True(Shown(bot.playerName).rect.x > Shown("Alice").rect.x);	// the other team's column
 		Play.Click("Main Menu");
 		Host.Step();
 		Assert.Equal("MainMenu", Host.loadedLevel);
@@ -221,7 +222,7 @@ public class MenuJobsTests
 	[Fact]
 	public void Job23EscapeTogglesThePauseMenuAndLeaveMatchGoesToTheMenu ()
 	{
-		Play.Match(0, 1);
+		Play.Match();
 		Play.Tap("escape");
 		Assert.NotNull(Shown("Leave Match"));
 		Play.Tap("escape");

@@ -184,6 +184,7 @@ public class SpellJobsTests
 		// leaves my charge alone
 		Aim(me.transform.position);
 		Host.Press("Power Attack");
+		Play.Run(0.2f);
 		BotSpellGenerator bot = foe.GetComponent<BotSpellGenerator>();
 		bot.spells[0] = SpellPrefabs.spellLists[6];
 		bot.CastSpell(0);
@@ -204,7 +205,7 @@ public class SpellJobsTests
 		hp = me.currentHealth;
 		Play.Tap("Defensive Spell");
 		Play.Run(1);
-		Assert.True(me.currentHealth > hp + 0.3f, hp + " " + me.currentHealth + " " + Live<RehydrationDefense>().Length + " " + me.maxHealth);
+		Assert.True(me.currentHealth > hp + 0.3f);
 
 		// Tidal Boost hurts the bot and knocks it away, and throws me back
 		foeHp = foe.currentHealth;
@@ -213,7 +214,7 @@ public class SpellJobsTests
 		Until(() => foe.currentHealth < foeHp);
 		Play.Run(0.2f);
 		Assert.True(foe.currentHealth < foeHp);
-		Assert.True(foe.transform.position.x > foeX + 0.5f, foeX + " " + foe.transform.position + foe.GetComponent<MovementController>().velocity + " me " + x + " " + me.transform.position);
+		Assert.True(foe.transform.position.x > foeX + 0.5f);
 		Assert.True(me.transform.position.x < x - 1);
 
 		// the cloud's tooltip at rank 3: 0.4 + 0.35 a rank healing a second, times ten
