@@ -167,8 +167,9 @@ public class SpellJobsTests
 		Play.Run(1.5f);
 		Assert.InRange(hp - foe.currentHealth, 0.2f, 0.6f);
 
-		// the meteor's tooltip at rank 3: (2.5 + 1.3 a rank) x 1.03^rank, times ten
-		Assert.Contains("Damage: " + (int)((2.5f + 2 * 1.3f) * Mathf.Pow(1.03f, 3) * me.damageModifier * 10), Tooltip(0, 100));
+		// the meteor's tooltip at rank 3: (damage + 1.3 a rank) x 1.03^rank, times ten
+		float damage = SpellPrefabs.spellLists[0].GetComponent<MeteorGeneric>().damage;
+		Assert.Contains("Damage: " + (int)((damage + 1.3f * 2) * Mathf.Pow(1.03f, 3) * me.damageModifier * 10), Tooltip(0, 100));
 	}
 
 	[Fact]
@@ -181,7 +182,8 @@ public class SpellJobsTests
 		PowerSpellCharge charge = GameObject.FindWithTag("SpellCharger").GetComponent<PowerSpellCharge>();
 
 		// while I charge, the bot's snowball rolls at me: it hurts me for the bot, spares the bot and
-		// leaves my charge alone
+		// leaves my charge alone (the cursor is on me too: SnowballGeneric aims by the host's cursor,
+		// never reading the heading BotSpellGenerator gives it)
 		Aim(me.transform.position);
 		Host.Press("Power Attack");
 		Play.Run(0.2f);
@@ -217,8 +219,9 @@ public class SpellJobsTests
 		Assert.True(foe.transform.position.x > foeX + 0.5f);
 		Assert.True(me.transform.position.x < x - 1);
 
-		// the cloud's tooltip at rank 3: 0.4 + 0.35 a rank healing a second, times ten
-		Assert.Contains("Healing Per Second: 11.", Tooltip(1, -140));
+		// the cloud's tooltip at rank 3: healing a second + 0.35 a rank, times ten
+		float healing = SpellPrefabs.spellLists[9].GetComponent<RehydrationDefense>().healingPerSecond;
+		Assert.Contains("Healing Per Second: " + (int)((healing + .35f * 2) * 10) + ".", Tooltip(1, -140));
 	}
 
 	[Fact]
