@@ -46,7 +46,6 @@ namespace UnityEngine
 		public static void Tap(string name) { Input.Queue(name, true, true); GUI.KeyPressed(name); }
 		public static void SetAxis(string axis, float v) { Input.axes[axis] = v; }
 		public static void MoveMouse(float x, float y) { Input.mousePosition = new Vector3(x, y, 0f); }
-		public static void MouseButton(int b, bool down) { Input.Queue("mouse " + b, down, false); }
 		public static void MakeRemote(GameObject go) { Network.MakeRemote(go); }
 		public static void Serialize(NetworkView owner, NetworkView remote) { Network.Serialize(owner, remote); }
 

@@ -35,9 +35,6 @@ namespace UnityEngine
 		public static bool GetButton(string name) { return held.Contains(name); }
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
 		public static bool GetButtonUp(string name) { return up.Contains(name); }
-		public static bool GetMouseButton(int button) { return held.Contains("mouse " + button); }
-		public static bool GetMouseButtonDown(int button) { return down.Contains("mouse " + button); }
-		public static bool GetMouseButtonUp(int button) { return up.Contains("mouse " + button); }
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
 
