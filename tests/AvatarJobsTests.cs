@@ -151,7 +151,7 @@ public class AvatarJobsTests
 		foe.playerExperience = foe.playerRequiredExperience - 10;
 		for (int i = 0; i < 60 * 4 && !me.isDead; i++)
 			Host.Step();
-		Assert.Equal(1, me.deaths);
+		Assert.Equal(new[] { 1, 0 }, new[] { me.deaths, me.assists });	// no assist for my own death
 		Assert.Equal(1, foe.kills);
 		Host.Step();
 		Assert.Contains(foe.playerName + " has slain Alice!", Tagged("GameMessager").guiText.text);

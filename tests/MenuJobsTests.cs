@@ -213,6 +213,15 @@ public class MenuJobsTests
 		foreach (string shown in new string[] { "VICTORY", "Team 1", "Team 2", "Alice", bot.playerName, "10 / 0 / 0", "0 / 1 / 0" })
 			Assert.Contains(shown, screen);
 		Assert.True(Shown(bot.playerName).rect.x > Shown("Alice").rect.x);	// the other team's column
+		Host.Drawn input = Host.drawn.FindAll(d => d.kind == "field")[1];	// below the chat area
+		Host.ClickAt(input.rect.center.x, input.rect.center.y);
+		Host.Step();
+		Host.Type("gg all");
+		Host.Step();
+		Play.Tap("return");
+		Play.Tap("return");
+		Host.Step();
+		Assert.Equal("Alice: gg all\n", Host.drawn.FindAll(d => d.kind == "field")[0].text);
 		Play.Click("Main Menu");
 		Host.Step();
 		Assert.Equal("MainMenu", Host.loadedLevel);

@@ -934,7 +934,7 @@ public class GameAIScript : MonoBehaviour
 				}
 				else 
 				{
-					if(assistTagged > 0 && !isBot)
+					if(assistTagged > 0 && !isBot && curScript != this)
 					{
 						curScript.assists ++;
 						curScript.playerExperience += 0.1f * playerRequiredExperience; // for assisting

@@ -164,7 +164,7 @@ public class PostGameLobby : MonoBehaviour {
 		{
 			stringToEdit += chatList[i] + "\n";
 		}
-		stringToEdit = GUI.TextArea(new Rect(originalWidth/2 - 300, originalHeight-135, 600, 175), stringToEdit, 2000);
+		stringToEdit = GUI.TextArea(new Rect(originalWidth/2 - 300, originalHeight-135, 600, 105), stringToEdit, 2000);
 		inputText = GUI.TextField(new Rect(originalWidth/2 - 300, originalHeight - 30, 600, 20), inputText, 200);
 		
  		// restore matrix before returning
