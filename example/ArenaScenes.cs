@@ -52,10 +52,10 @@ public static partial class Scenes
 		Block("Floor", "Terrain", new Vector3(-210, -111, 0), new Vector3(160, 2, 20), false);
 		Block("WallLeft", "Terrain", new Vector3(-291, -90, 0), new Vector3(2, 44, 20), false);
 		Block("WallRight", "Terrain", new Vector3(-129, -90, 0), new Vector3(2, 44, 20), false);
-		MovingPlatformsUD lift = Add<MovingPlatformsUD>(Block("Lift", "Terrain", new Vector3(-236, -102, 0), new Vector3(8, 1, 20), false));
-		lift.platformSpeed = 2;
-		lift.maxUp = 4;
-		lift.maxDown = 4;
+		MovingPlatformsUD lift = Add<MovingPlatformsUD>(Block("Lift", "Terrain", new Vector3(-232, -103, 0), new Vector3(8, 1, 20), false));
+		lift.platformSpeed = 2;	// from just below the floor's top to just above the practice ledge's, beside it
+		lift.maxUp = 8;
+		lift.maxDown = 8;
 
 		Make("RespawnTeam1", "RespawnTeam1").transform.position = new Vector3(-275, -108, 0);
 		Make("RespawnTeam2", "RespawnTeam2").transform.position = new Vector3(-145, -108, 0);

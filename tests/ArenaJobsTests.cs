@@ -103,6 +103,16 @@ public class ArenaJobsTests
 		Play.Run(1);
 		Assert.InRange(mushroom.transform.localScale.x, size + 0.04f, 0.1f);	// eaten, it regrows
 
+		// on the lift's spot while it is low, I ride it up and walk off onto the practice ledge
+		while (lift.position.y > -110.9f) Host.Step();
+		me.transform.position = new Vector3(lift.position.x, -109, 0);
+		while (lift.position.y < -97) Host.Step();
+		Assert.Equal(lift.position.y + 1.5f, me.transform.position.y, 1);
+		Host.SetAxis("Movement", 1);	// against the ledge's side until the lift is above it
+		Play.Run(1.5f);
+		Host.SetAxis("Movement", 0);
+		Assert.True(me.transform.position.x > -226 && me.transform.position.y > -94.1f);
+
 		me.transform.position = GameObject.Find("MapBounds").transform.position;
 		Play.Run(0.1f);
 		Assert.True(me.isDead);

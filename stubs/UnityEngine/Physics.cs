@@ -118,6 +118,10 @@ namespace UnityEngine
 			List<ControllerColliderHit> hits = new List<ControllerColliderHit>();
 			List<Collider> solids = Physics.Solids(this);
 			flags = CollisionFlags.None;
+			// a solid that has risen into the lower half (a lift) first puts the controller on its top
+			foreach (Collider other in solids)
+				if (bounds.Overlaps(other.bounds) && other.bounds.max.y < bounds.center.y)
+					pos.y = Math.Max(pos.y, start.y + other.bounds.max.y - bounds.min.y);
 			foreach (int axis in new int[] { 1, 0, 2 })
 			{
 				float d = motion[axis];
