@@ -68,6 +68,15 @@ public static partial class Scenes
 		Add<ArenaMasterCollider>(Block("TeleportLeft", "TeleportLocation", new Vector3(-284, -107, 0), new Vector3(4, 6, 20), true)).val = 1;
 		Add<ArenaMasterCollider>(Block("TeleportRight", "TeleportLocation", new Vector3(-136, -107, 0), new Vector3(4, 6, 20), true)).val = -1;
 
+		// The bots' triggers: turn back at the walls, jump before the water, pick a way in the middle.
+		Add<TerrainCollider>(Block("BotTurnRight", "Untagged", new Vector3(-287, -107, 0), new Vector3(4, 6, 20), true)).val = 1;
+		Add<TerrainCollider>(Block("BotTurnLeft", "Untagged", new Vector3(-133, -107, 0), new Vector3(4, 6, 20), true)).val = -1;
+		Add<TerrainCollider>(Block("BotJumpLeftOfWater", "Untagged", new Vector3(-166, -107, 0), new Vector3(2, 6, 20), true)).jumpID = 1;
+		Add<TerrainCollider>(Block("BotJumpRightOfWater", "Untagged", new Vector3(-154, -107, 0), new Vector3(2, 6, 20), true)).jumpID = 1;
+		TerrainCollider middle = Add<TerrainCollider>(Block("BotPickWay", "Untagged", new Vector3(-210, -107, 0), new Vector3(2, 6, 20), true));
+		middle.val = 2;
+		middle.chanceForRight = 50;
+
 		PlaceCrystal<MovementCrystal>("MovementCrystal", -240, Color.yellow);
 		PlaceCrystal<DamageReductionCrystal>("DamageReductionCrystal", -210, Color.green);
 		PlaceCrystal<CooldownCrystal>("CooldownCrystal", -180, Color.cyan);

@@ -216,6 +216,18 @@ public class AvatarJobsTests
 		Assert.NotNull(shot());
 		Assert.True(shot().movementVector.x < -0.9f);
 
+		// the arena's triggers turn it back at the wall and make it jump before the water
+		MovementController mc = bot.GetComponent<MovementController>();
+		bot.transform.position = new Vector3(-280, -109, 0);
+		mc.dist = -1;
+		Play.Run(0.5f);
+		Assert.Equal(1f, mc.dist);
+		bot.transform.position = new Vector3(-148, -109, 0);
+		mc.dist = -1;
+		mc.velocity = new Vector3(-15, 0, 0);
+		Play.Run(0.4f);
+		Assert.True(bot.transform.position.y > -107);
+
 		// slain, it comes back at its spawn after 10 s, tougher and stronger
 		float max = bot.maxHealth;
 		Hit(bot, 1000, me.playerID);
