@@ -46,7 +46,7 @@ public static partial class Scenes
 		ArenaHud();
 	}
 
-	// The floor and walls, spawns, the arena master's teleports, crystals, mushrooms, water, bounds and the lift.
+	// The floor and walls, spawns, the arena master's teleports, the bots' triggers, crystals, mushrooms, water, bounds and the lift.
 	static void ArenaMap ()
 	{
 		Block("Floor", "Terrain", new Vector3(-210, -111, 0), new Vector3(160, 2, 20), false);
