@@ -20,6 +20,17 @@ public class MenuJobsTests
 		Play.Run(0.1f);
 	}
 
+	// clicks the chat's input field (the second field drawn, below the chat area), types the line, presses return
+	static void Say (string line)
+	{
+		Host.Drawn input = Host.drawn.FindAll(d => d.kind == "field")[1];
+		Host.ClickAt(input.rect.center.x, input.rect.center.y);
+		Host.Step();
+		Host.Type(line);
+		Host.Step();
+		Play.Tap("return");
+	}
+
 	static float LogoAlpha ()
 	{
 		return float.Parse(Regex.Match(Play.Screen(), @"logo, alpha ([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
@@ -168,12 +179,7 @@ public class MenuJobsTests
 		Hover(second);
 		Assert.Contains(Host.drawn, d => d.kind == "label" && d.text == second);
 
-		Host.Drawn input = Host.drawn.FindAll(d => d.kind == "field")[1];
-		Host.ClickAt(input.rect.center.x, input.rect.center.y);
-		Host.Step();
-		Host.Type("hello");
-		Host.Step();
-		Play.Tap("return");
+		Say("hello");
 		Host.Step();
 		Assert.Contains("Alice: hello", Play.Screen());
 	}
@@ -213,12 +219,7 @@ public class MenuJobsTests
 		foreach (string shown in new string[] { "VICTORY", "Team 1", "Team 2", "Alice", bot.playerName, "10 / 0 / 0", "0 / 1 / 0" })
 			Assert.Contains(shown, screen);
 		Assert.True(Shown(bot.playerName).rect.x > Shown("Alice").rect.x);	// the other team's column
-		Host.Drawn input = Host.drawn.FindAll(d => d.kind == "field")[1];	// below the chat area
-		Host.ClickAt(input.rect.center.x, input.rect.center.y);
-		Host.Step();
-		Host.Type("gg all");
-		Host.Step();
-		Play.Tap("return");
+		Say("gg all");
 		Play.Tap("return");
 		Host.Step();
 		Assert.Equal("Alice: gg all\n", Host.drawn.FindAll(d => d.kind == "field")[0].text);

@@ -119,9 +119,12 @@ namespace UnityEngine
 			List<Collider> solids = Physics.Solids(this);
 			flags = CollisionFlags.None;
 			// a solid that has risen into the lower half (a lift) first puts the controller on its top
+			Bounds here = bounds;
 			foreach (Collider other in solids)
-				if (bounds.Overlaps(other.bounds) && other.bounds.max.y < bounds.center.y)
-					pos.y = Math.Max(pos.y, start.y + other.bounds.max.y - bounds.min.y);
+			{
+				Bounds ob = other.bounds;
+				if (here.Overlaps(ob) && ob.max.y < here.center.y) pos.y = Math.Max(pos.y, start.y + ob.max.y - here.min.y);
+			}
 			foreach (int axis in new int[] { 1, 0, 2 })
 			{
 				float d = motion[axis];
