@@ -331,8 +331,8 @@ namespace UnityEngine
 		{
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null && b.awoken && !b.destroyed) Message(b, "OnDestroy");
-			c.destroyed = true;
 			if (b != null) Drop(behaviours, b);
+			c.destroyed = true;
 		}
 	}
 }
