@@ -14,13 +14,14 @@ public class AvatarJobsTests
 	static string lobbyChat;
 
 	// from the lobby: Start Game, then frames until the own avatar exists; returns the scenes seen on the way
-	static List<string> StartGame ()
+	static List<string> StartGame (System.Action loading = null)
 	{
 		Play.Run(0.5f);
 		Play.Click("Start Game");
 		List<string> levels = new List<string> { Host.loadedLevel };
 		for (int i = 0; i < 60 * 20 && GLOBALS.player == null; i++) {
 			Host.Step();
+			if (loading != null && Host.loadedLevel == "LevelLoader") { loading(); loading = null; }
 			Host.Drawn chat = Host.drawn.Find(d => d.kind == "field" && d.text.Contains("Game starting"));
 			if (chat != null)
 				lobbyChat = chat.text;
@@ -46,12 +47,20 @@ public class AvatarJobsTests
 		Play.AddBot(2);
 		LobbyScript lobby = Tagged("Server").GetComponent<LobbyScript>();
 		StartGameData data = Tagged("Server").GetComponent<StartGameData>();
-		List<string> levels = StartGame();
+		// another player's avatar is here before mine spawns: it keeps its own team
+		GameAIScript other = null;
+		List<string> levels = StartGame(delegate {
+			other = Play.RemoteCopy(Avatars.SpaceCraft, new Vector3(0, 0, 100)).GetComponent<GameAIScript>();
+			Object.DontDestroyOnLoad(other);
+			other.teamID = 1;
+		});
+		Assert.Equal(1, other.teamID);
 		Assert.Contains("Server: Game starting in 5 seconds.", lobbyChat);
 		Assert.Contains("Server: Game starting in 1 second.", lobbyChat);
 		Assert.Equal(new[] { "LevelLoader", Scenes.Levels[0] }, levels.GetRange(levels.Count - 2, 2));
 
 		GameAIScript me = Play.AI();
+		Assert.True(me.networkView.isMine);
 		Assert.Equal(new[] { 2, 1, data.playerID }, new[] { me.teamID, me.classID, me.playerID });
 		Assert.Equal(Tagged("RespawnTeam2").transform.position.x, me.transform.position.x, 3);
 		GameObject[] library = Tagged("SpellLibrary").GetComponent<SpellLibrary>().spellLists;
@@ -272,6 +281,19 @@ public class AvatarJobsTests
 		Assert.Contains(ally.playerName, labels);
 		Assert.Contains("Alice", labels);
 		Assert.DoesNotContain(foe.playerName, labels);
+
+		// the ally off screen to the right gets an arrow at the edge; when it leaves, its arrow goes
+		offscreenIndicator arrows = One<offscreenIndicator>();
+		Play.Run(7f);
+		int n = arrows.planetArr.IndexOf(ally.gameObject);
+		ally.transform.position = me.transform.position + new Vector3(40, 0, 0);
+		Play.Run(0.1f);
+		Assert.True(arrows.indArr[n].guiTexture.enabled);
+		Assert.Equal("rightArrowBlue", arrows.indArr[n].guiTexture.texture.name);
+		Network.Destroy(ally.gameObject);
+		Play.Run(0.1f);
+		Assert.False(arrows.indArr[n].guiTexture.enabled);
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception in offscreenIndicator"));
 	}
 
 	[Fact]

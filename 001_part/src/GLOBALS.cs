@@ -83,10 +83,12 @@ public class GLOBALS : MonoBehaviour {
 	
 	//Constantly update the list of players so we can integrate with their player stats and the minimap.
 	void Update() {
-		// Retried every frame until a tagged avatar exists. This keeps whichever "NetworkAvatar"
-		// object the search returns first.
+		// Retried every frame until this instance's own avatar exists: the "NetworkAvatar" it owns
+		// that is not a bot.
 		if(player == null) {
-			player = GameObject.FindGameObjectWithTag("NetworkAvatar");
+			foreach(GameObject avatar in GameObject.FindGameObjectsWithTag("NetworkAvatar"))
+				if(avatar.networkView.isMine && !avatar.GetComponent<GameAIScript>().isBot)
+					player = avatar;
 		}
 		
 		// Rebuilt every frame, so it holds an empty array when no avatars exist and never keeps a

@@ -16,11 +16,10 @@ public class Instantiate : MonoBehaviour
 	public void OnNetworkLoadedLevel(){
 		if(!used) {
         	
-			Network.Instantiate(SpaceCraft, transform.position, transform.rotation, 0);
+			Transform spawned = (Transform)Network.Instantiate(SpaceCraft, transform.position, transform.rotation, 0);
 			
-			// This finds the avatar that was just spawned by its tag. It assumes no other
-			// NetworkAvatar exists yet.
-			GameObject player = GameObject.FindWithTag("NetworkAvatar");
+			// The avatar just spawned is the one returned; other players' avatars may exist already.
+			GameObject player = spawned.gameObject;
 			GameAIScript gameAI = player.GetComponent<GameAIScript>();
 			
 			GameObject server = GameObject.FindWithTag("Server");

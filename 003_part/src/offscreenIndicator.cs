@@ -74,7 +74,11 @@ public IEnumerator Start ()
 		Vector3 horizontal = new Vector3 (cameraX, Camera.main.transform.position.y, 0);
 			for(int i = 0; i < planetArr.Count; i++)
 			{
-				
+				// An avatar that has left the match (destroyed) gets no arrow.
+				if(planetArr[i] == null) {
+					indArr[i].guiTexture.enabled = false;
+					continue;
+				}
 				Vector3 point = Camera.main.WorldToScreenPoint(planetArr[i].transform.position);
 				if(point.x > cX || point.x < 0 || point.y > cY || point.y < 0) {
 					RaycastHit hit;
@@ -112,6 +116,8 @@ public IEnumerator Start ()
 							localArrow.texture = rightArrow[teamID - 1];
 						
 						Debug.DrawLine (horizontal,hit.point, Color.red);
+					} else {
+						indArr[i].guiTexture.enabled = false;
 					}
 				}
 				else{
