@@ -46,6 +46,13 @@ public class ArenaJobsTests
 		Assert.Equal("+Arena Master Damage Boost", text.text);
 		Assert.True(text.position.y > 0);
 		Assert.Contains(Host.drawn, d => d.text == text.text && Mathf.Abs(d.rect.x - at.x) + Mathf.Abs(d.rect.y - (720 - at.y)) < 0.1f);
+
+		// the frame the slow's timer reaches its duration, its icon shows the last timer frame
+		MovementBuff slow = me.activeMovementBuffs.Find(b => b.buffName == "Waterlogged");
+		slow.currentTimer = slow.buffDuration - Time.deltaTime;
+		Host.Step();
+		Assert.Equal(slow.buffDuration, slow.currentTimer);
+		Assert.Contains(Host.drawn, d => d.text == "buffTimer9");
 	}
 
 	[Fact]
@@ -151,6 +158,12 @@ public class ArenaJobsTests
 		GameAIScript me = Play.AI(), ally = Play.All(true).Find(b => b.teamID == 1), foe = Play.All(true).Find(b => b.teamID == 2);
 		GameManager game = GameObject.FindWithTag("GameManager").GetComponent<GameManager>();
 		Assert.Contains("Score Requirement - 15", Play.Screen());
+		me.classID = -1;	// as for a player who chose no element: Tab still lists everyone
+		Host.Press("tab");
+		Host.Step();
+		Assert.Equal(3, Host.drawn.FindAll(d => d.kind == "label" && d.text == "0 / 0 / 0").Count);
+		Host.Release("tab");
+		me.classID = 0;
 		foe.networkView.RPC("HitPlayer", RPCMode.All, 1000f, 0, me.playerID);
 		Play.Run(0.1f);
 		Assert.Equal(new[] { "1", "0" }, new[] { game.scoreCounterOne.guiText.text, game.scoreCounterTwo.guiText.text });
@@ -207,5 +220,12 @@ public class ArenaJobsTests
 		Play.Run(0.3f);
 		Assert.Same(me.gameObject, One<TurretBots>().currentTarget);
 		Assert.Contains(me.activeMovementBuffs, b => b.buffName == "Waterlogged" && !b.isBuff);
+
+		// another player steps into its range after me, then leaves the match: it fires on at me
+		GameObject bob = Play.RemoteCopy(Avatars.SpaceCraft, new Vector3(-199, -94, 0));
+		Play.Run(0.1f);
+		Object.Destroy(bob);
+		Play.Run(0.1f);
+		Assert.Same(me.gameObject, One<TurretBots>().currentTarget);
 	}
 }

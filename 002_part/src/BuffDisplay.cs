@@ -83,7 +83,8 @@ public class BuffDisplay : MonoBehaviour
         float duration = buff.buffDuration;
         float remaining = buff.currentTimer;
 
-        int timeLevel = Mathf.FloorToInt((remaining / duration) * progressLevels.Length);
+        // A timer equal to its duration takes the last frame, not one past it.
+        int timeLevel = Mathf.Min(Mathf.FloorToInt((remaining / duration) * progressLevels.Length), progressLevels.Length - 1);
         Texture t = progressLevels[timeLevel];
         GUI.Label(r, t);
     }

@@ -28,8 +28,8 @@ public class IngameScoreboard : MonoBehaviour {
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("NetworkAvatar")) {
 			GameAIScript stats = go.GetComponent<GameAIScript>();
 			
-			// classID must be a valid index into classTextures, or drawing throws.
-			Texture classTex = classTextures[stats.classID];
+			// A classID of -1 (no element chosen) has no class texture, and no icon is drawn.
+			Texture classTex = stats.classID >= 0 ? classTextures[stats.classID] : null;
 			string name = stats.playerName;
 			int level = stats.playerLevel;
 			int kills = stats.kills;
@@ -45,7 +45,7 @@ public class IngameScoreboard : MonoBehaviour {
 			// teamID 1 fills the upper list; every other team goes 190 pixels lower.
 			if (stats.teamID == 1) {
 				// Each row is 40 pixels below the last, so the third red row sits 80 pixels down.
-				GUI.DrawTexture(new Rect(Screen.width/2-300+offset.x, Screen.height/2-200+offset.y+(40*red), 30, 30), classTex);
+				if (classTex != null) GUI.DrawTexture(new Rect(Screen.width/2-300+offset.x, Screen.height/2-200+offset.y+(40*red), 30, 30), classTex);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+50, Screen.height/2-200+offset.y+(40*red), 150, 30), name, style);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+220, Screen.height/2-200+offset.y+(40*red), 30, 30), level.ToString(), style);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+325, Screen.height/2-200+offset.y+(40*red), 30, 30), statpoints.ToString(), style);
@@ -61,7 +61,7 @@ public class IngameScoreboard : MonoBehaviour {
 				}
 				red++;
 			} else {
-				GUI.DrawTexture(new Rect(Screen.width/2-300+offset.x, Screen.height/2-200+(offset.y+40*blue) + 190, 30, 30), classTex);
+				if (classTex != null) GUI.DrawTexture(new Rect(Screen.width/2-300+offset.x, Screen.height/2-200+(offset.y+40*blue) + 190, 30, 30), classTex);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+50, Screen.height/2-200+(offset.y+40*blue) + 190, 150, 30), name, style);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+220, Screen.height/2-200+(offset.y+40*blue) + 190, 30, 30), level.ToString(), style);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+325, Screen.height/2-200+(offset.y+40*blue) + 190, 30, 30), statpoints.ToString(), style);

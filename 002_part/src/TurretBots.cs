@@ -30,8 +30,9 @@ public class TurretBots : MonoBehaviour {
 			temp = Instantiate(enemyFinder, transform.position,
 							Quaternion.identity) as GameObject;
 							
-			// After the loop, currentTarget is the last entry in the list.
-			currentTarget = objectsToTarget[i];
+			// After the loop, currentTarget is the last entry in the list that is not destroyed.
+			if (objectsToTarget[i])
+				currentTarget = objectsToTarget[i];
 		}
 		
 		
