@@ -117,6 +117,12 @@ public class CombatRulesTests
 		Assert.Equal(1, me.assists);
 		Assert.Equal(0, victim.assists);
 		Assert.Equal(myXP + 0.1f * victim.playerRequiredExperience, me.playerExperience, 3);
+
+		// my own death at the foe's hands gives my teammate no assist
+		me.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;
+		Hit(me, 1000f, foe.playerID);
+		Host.Step();
+		Assert.Equal(0, ally.assists);
 	}
 
 	[Fact]

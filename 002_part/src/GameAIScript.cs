@@ -926,7 +926,7 @@ public class GameAIScript : MonoBehaviour
 						curScript.playerExperience += 0.175f * playerRequiredExperience; // for killing
 						if(!curScript.isBot)
 						{
-							GameObject.FindGameObjectWithTag("ExperienceViewer").GetComponent<ExperienceViewer>().DisplayExperience(Mathf.Round(0.25f * playerRequiredExperience * 25.0f));
+							GameObject.FindGameObjectWithTag("ExperienceViewer").GetComponent<ExperienceViewer>().DisplayExperience(Mathf.Round(0.175f * playerRequiredExperience * 25.0f));
 							assistTagged = 0;
 						}
 						firstKiller = true;
@@ -934,7 +934,7 @@ public class GameAIScript : MonoBehaviour
 				}
 				else 
 				{
-					if(assistTagged > 0 && !isBot && curScript != this)
+					if(assistTagged > 0 && !isBot && curScript.teamID != teamID)
 					{
 						curScript.assists ++;
 						curScript.playerExperience += 0.1f * playerRequiredExperience; // for assisting
