@@ -53,6 +53,7 @@ public class AvatarJobsTests
 
 		GameAIScript me = Play.AI();
 		Assert.Equal(new[] { 2, 1, data.playerID }, new[] { me.teamID, me.classID, me.playerID });
+		Assert.Equal(1.2f * Avatars.SpaceCraft.GetComponent<GameAIScript>().BASE_HEALTH, me.maxHealth, 3);	// water's health bonus
 		Assert.Equal(Tagged("RespawnTeam2").transform.position.x, me.transform.position.x, 3);
 		GameObject[] library = Tagged("SpellLibrary").GetComponent<SpellLibrary>().spellLists;
 		GameObject[] spells = me.GetComponent<SpellGenerator>().spells;
@@ -210,6 +211,10 @@ public class AvatarJobsTests
 		Play.Run(6);	// the spawn's 10 s stop (Instantiate) is over
 		Assert.NotEqual(x, bot.transform.position.x);
 		Assert.Null(shot());
+		gen.spells[1] = gen.potentialSpells[10];	// a water bot's Water Cloud: cast when hurt and out of combat
+		bot.currentHealth = 0.4f * bot.maxHealth;
+		Host.Step();
+		Assert.True(System.Array.Exists(Object.FindObjectsOfType(typeof(RehydrationDefense)), r => ((Component)r).GetComponent<_SpellManager>().owner == bot.gameObject));
 		me.transform.position = bot.transform.position + new Vector3(-20, 0, 0);
 		Host.Step();
 		Host.Step();
@@ -272,6 +277,10 @@ public class AvatarJobsTests
 		Assert.Contains(ally.playerName, labels);
 		Assert.Contains("Alice", labels);
 		Assert.DoesNotContain(foe.playerName, labels);
+		foreach (string name in new[] { "Alice", ally.playerName }) {	// each ally's health bar is on its name's row
+			Host.Drawn label = Host.drawn.Find(d => d.kind == "label" && d.text == name);
+			Assert.Contains(Host.drawn, d => d.text == "allyHealth" && d.rect.y == label.rect.y - 5);
+		}
 	}
 
 	[Fact]

@@ -59,9 +59,9 @@ public class AllyGUI : MonoBehaviour {
             float mana= (npdata.currentMana / npdata.maxMana);
             GUI.Label(new Rect(Screen.width - (Screen.width * 0.15f) + 40, Screen.height - (150 - (i * 15)), 300, 30), alliedname, textStyle);
             GUI.Label(new Rect(Screen.width - 90, Screen.height - (150 - (i * 15)), 300, 30), alliedlvl, textStyle);
-            GUI.DrawTexture(new Rect(Screen.width - 65, Screen.height - (150 - i * 35) - 5, 50*health,
+            GUI.DrawTexture(new Rect(Screen.width - 65, Screen.height - (150 - i * 15) - 5, 50*health,
                 10), healthBarTexture);
-            GUI.DrawTexture(new Rect(Screen.width - 65, Screen.height -(150 - i * 35) + 5, 50*mana,
+            GUI.DrawTexture(new Rect(Screen.width - 65, Screen.height -(150 - i * 15) + 5, 50*mana,
                 10), manaBarTexture);
         }
     }

@@ -109,9 +109,8 @@ public class GameManager : MonoBehaviour {
 		if(timer>0){
 			timer += Time.deltaTime;
 		}
-		// Runs every frame past three seconds, creating one instance per frame until this object
-		// is destroyed.
-		if(timer>3){
+		// Runs on the frame the timer passes three seconds, so one instance is created.
+		if(timer>3 && timer-Time.deltaTime<=3){
 			Instantiate(endGameInstantiator);
 		}
 	}
