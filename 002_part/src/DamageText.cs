@@ -79,7 +79,7 @@ public class DamageTextController : MonoBehaviour
       }
 
       if(storedHealing >= 1) {
-        DamageText temp2 = new DamageText(((int)storedHealing).ToString(), storedDmg, 2, false);
+        DamageText temp2 = new DamageText(((int)storedHealing).ToString(), storedHealing, 2, false);
         damageText.Add(temp2);
         storedHealing = 0;
       }

@@ -51,14 +51,14 @@ public class FireballScript : MonoBehaviour {
 		if(other.tag == "Terrain"){
 			DestroyProjectile();
 		}
-		// Each hit removes exactly 1 health. If that leaves health at zero or below, the owner's
-		// GameAIScript gains the target's BASE_EXPERIENCE, so owner must carry one.
+		// Each hit removes exactly 1 health. If it takes health from above zero to zero or below,
+		// the owner's GameAIScript gains the target's BASE_EXPERIENCE, so owner must carry one.
 		if(other.tag == tagToSearch){
 			
 			//Get the Script here and minus 1 health from it.
 			GameAIScript otherhealth = (GameAIScript) other.GetComponent("GameAIScript");
 			otherhealth.currentHealth--;
-			if(otherhealth.currentHealth <= 0){
+			if(otherhealth.currentHealth <= 0 && otherhealth.currentHealth > -1){
 				GameAIScript playerExperience = (GameAIScript) owner.GetComponent("GameAIScript");
 				playerExperience.playerExperience += otherhealth.BASE_EXPERIENCE;
 			}
