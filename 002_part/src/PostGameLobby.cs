@@ -131,8 +131,8 @@ public class PostGameLobby : MonoBehaviour {
 			else
 				padding = 400;
 			
-			// classIDs index classTextures directly, so every class ID needs a texture.
-			GUI.DrawTexture(new Rect(padding + originalWidth/2 - 315, yPos - 10, 50, 50), classTextures[classIDs[i]]);
+			// classIDs index classTextures directly; a classID of -1 (no element chosen) draws no icon.
+			if (classIDs[i] >= 0) GUI.DrawTexture(new Rect(padding + originalWidth/2 - 315, yPos - 10, 50, 50), classTextures[classIDs[i]]);
 			GUI.Label(new Rect(padding + originalWidth/2 + 50-300, yPos, 100, 30), names[i], textStyle);
 			GUI.Label(new Rect(padding + originalWidth/2 + 170-300, yPos, 100, 30), kdas[i], textStyle);
 		}

@@ -59,8 +59,9 @@ public class Projectile : MonoBehaviour {
 			GameAIScript otherhealth = (GameAIScript) other.GetComponent("GameAIScript");
 			// Each hit removes exactly 1 health, whatever damage holds.
 			otherhealth.currentHealth--;
-			if(otherhealth.currentHealth <= 0){
-				// The model goes before experience is paid. The owner needs a GameAIScript.
+			if(otherhealth.currentHealth <= 0 && otherhealth.currentHealth > -1){
+				// Paid once, by the hit that takes health to zero or below. The model goes before
+				// experience is paid. The owner needs a GameAIScript.
 				Destroy(otherhealth.completeModel);
 				GameAIScript playerExperience = (GameAIScript) owner.GetComponent("GameAIScript");
 				playerExperience.playerExperience += otherhealth.BASE_EXPERIENCE;
