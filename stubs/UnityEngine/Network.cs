@@ -104,6 +104,8 @@ namespace UnityEngine
 			bool client = Network.peerType == NetworkPeerType.Client;
 			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered || client)
 				Debug.Log("RPC " + name + " to " + mode + " (no other peer here)");
+			if (mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered)
+				Debug.Log("RPC " + name + " buffered for peers that join later");
 			if (mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && !client))
 				Network.Dispatch(this, name, args ?? new object[0]);
 		}
