@@ -35,6 +35,9 @@ public class SpellJobsTests
 		return foe;
 	}
 
+	// a point inside the arena's floor (Terrain)
+	static readonly Vector3 floor = new Vector3(-200, -111, 0);
+
 	static void Hit (GameAIScript who, float damage, int byID)
 	{
 		who.networkView.RPC("HitPlayer", RPCMode.All, damage, 0, byID);
@@ -147,6 +150,18 @@ public class SpellJobsTests
 		Assert.InRange(dealt, 0.1f, 0.8f * full);
 		Assert.Equal(me.playerID, foe.killerID);
 		Assert.InRange(me.playerExperience - xp - me.playerRequiredExperience / 75 * (Time.time - t), 2.5f * dealt - 0.02f, 2.5f * dealt + 0.02f);
+		Assert.DoesNotContain(Host.log, l => l.Contains("RPC HitPlayer buffered"));	// a late joiner is not hit again
+
+		// another peer's flame and boomerang touching the floor here are left to their owner: no burst, no removal
+		GameObject flame = Play.RemoteCopy(SpellPrefabs.autoAttacks[0], floor);
+		GameObject boomerang = Play.RemoteCopy(SpellPrefabs.spellLists[1], floor);
+		Play.Run(0.2f);
+		boomerang.transform.position = floor + new Vector3(0, 5, 0);
+		Play.Run(0.1f);
+		boomerang.transform.position = floor;
+		Play.Run(0.1f);
+		Assert.True(flame != null && boomerang != null);
+		Assert.DoesNotContain(Live<ExplosionController>(), e => Vector3.Distance(e.transform.position, floor) < 2);
 
 		// Flame Cloak: much less damage taken, and a little burning, on the caster
 		Play.Run(0.5f);
@@ -260,5 +275,51 @@ public class SpellJobsTests
 		Assert.True(foe.currentHealth < hp);
 		Assert.Contains(foe.activeMovementBuffs, b => b.buffName == "Rooted" && b.movementModifier == 0);
 		Assert.Contains(foe.activeDots, d => d.buffName == "Burning");
+
+		// another peer's bomb touching the floor here bursts only on its owner's side; its poison beam starts cleanly
+		GameObject copy = Play.RemoteCopy(SpellPrefabs.spellLists[13], floor);
+		Play.RemoteCopy(SpellPrefabs.autoAttacks[2], floor + new Vector3(0, 5, 0));
+		Play.Run(0.1f);
+		Assert.True(copy != null);
+		Assert.Empty(Live<SpawnedThorn>());
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception in PoisonBeamAttack"));
+
+		// the bot's lance, bomb, poison beam, flame and shotgun shells (rank 1, half charge) carry its
+		// damage modifier (and the bomb its level), not mine
+		me.networkView.RPC("ActiveDamageIncMod", RPCMode.All, "Strong", "", 5f, 2f, true, 0, 0);
+		me.playerExperience = me.playerRequiredExperience;
+		foe.transform.position = me.transform.position + new Vector3(10, 0, 0);
+		Host.Step();
+		BotSpellGenerator bot = foe.GetComponent<BotSpellGenerator>();
+		bot.spells[0] = SpellPrefabs.spellLists[12];
+		bot.spells[1] = SpellPrefabs.spellLists[13];
+		bot.spells[2] = SpellPrefabs.autoAttacks[2];
+		bot.spells[3] = SpellPrefabs.autoAttacks[0];
+		Aim(foe.transform.position + new Vector3(0, 20, 0));	// up, clear of terrain
+		SpikeLance lance = bot.CastSpell(0).GetComponent<SpikeLance>();
+		ThornBombGeneric bomb = bot.CastSpell(1).GetComponent<ThornBombGeneric>();
+		PoisonBeamAttack poison = bot.CastSpell(2).GetComponent<PoisonBeamAttack>();
+		FlamethrowerAttack flame = bot.CastSpell(3).GetComponent<FlamethrowerAttack>();
+		bot.spells[0] = SpellPrefabs.spellLists[7];
+		bot.CastSpell(0);
+		Host.Step();
+		Assert.Equal(2, me.damageModifier);
+		Assert.True(me.playerLevel > foe.playerLevel);
+		Assert.Equal(SpellPrefabs.spellLists[12].GetComponent<SpikeLance>().damage * 1.03f * 0.625f * foe.damageModifier, lance.damage, 4);
+		Assert.Equal(SpellPrefabs.spellLists[13].GetComponent<ThornBombGeneric>().thornDamage * Mathf.Pow(1.08f, foe.playerLevel) * 0.875f * foe.damageModifier, bomb.thornDamage, 4);
+		Assert.Equal(SpellPrefabs.autoAttacks[2].GetComponent<PoisonBeamAttack>().initialDamage * 1.03f * foe.damageModifier, poison.initialDamage, 4);
+		Assert.Equal(SpellPrefabs.autoAttacks[0].GetComponent<FlamethrowerAttack>().damage * 1.025f * foe.damageModifier, flame.damage, 4);
+		Assert.All(Live<WaterShotgunSpell>(), s => Assert.Equal((SpellPrefabs.spellLists[7].GetComponent<WaterShotgunGeneric>().damage + 0.16f) * foe.damageModifier, s.damage, 4));
+		Assert.NotEmpty(Live<WaterShotgunSpell>());
+
+		// the thorn gun's thorn (an auto attack that no class has) faces the way it flies
+		Play.Avatar().GetComponent<SpellGenerator>().spells[3] = SpellPrefabs.thorn;
+		Aim(me.transform.position + new Vector3(6, 6, 0));
+		Host.Press("Auto Attack");
+		Until(() => Live<ThornAttack>().Length > 0);
+		Host.Release("Auto Attack");
+		Host.Step();
+		ThornAttack thorn = Live<ThornAttack>()[0];
+		Assert.InRange(Vector3.Distance(thorn.transform.rotation * Vector3.right, thorn.movementVector), 0f, 0.01f);
 	}
 }

@@ -102,11 +102,16 @@ public class FlamethrowerAttack : MonoBehaviour {
         damage *= scale;
         lifetime *= scale;
 
-        damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+        damage *= owner.GetComponent<GameAIScript>().damageModifier;
     }
 
     void DestroyOnTerrain(Collider other)
 	{
+        if (!gameObject.networkView.isMine)
+        {
+            return;
+        }
+
         if (other.tag == "Terrain")
         {
             Network.Instantiate(explosionEffect, transform.position, Quaternion.identity, 0);

@@ -38,15 +38,23 @@ public class MeteorAttack : MonoBehaviour {
         CalculateSpellDirection();
         ScaleAttributes();
 
-        // Velocity is read on every peer because movement is not gated on ownership.
-        playerBoostMovement = owner.GetComponent<MovementController>().velocity;
+        // Only the owner moves the meteor, so only it reads the caster's velocity.
+        if (networkView.isMine)
+        {
+            playerBoostMovement = owner.GetComponent<MovementController>().velocity;
+        }
 		
 	}
 	
 	// Update is called once per frame
 	void Update () {
 
-        // Movement, rotation and the lifetime check run on every peer.
+        // Movement, rotation and the lifetime check run on the owner only.
+        if (!networkView.isMine)
+        {
+            return;
+        }
+
         currentTimeActive += Time.deltaTime;
 
         UpdateSpellPosition();

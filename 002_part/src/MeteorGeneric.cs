@@ -116,7 +116,7 @@ public class MeteorGeneric : MonoBehaviour {
 		range*=strengthRank;
 		lifetime*=strengthRank;
 		
-		damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		damage *= owner.GetComponent<GameAIScript>().damageModifier;
 	}
 	
 	void DestroyOnTarget(Collider other) {
@@ -155,7 +155,7 @@ public class MeteorGeneric : MonoBehaviour {
 						float newDamage = damage * (1 - (distance / aoeRange));
 						
 						ownerAI.PerformDamageReaction(newDamage);
-						avatars[i].networkView.RPC("HitPlayer", RPCMode.AllBuffered, newDamage, classID, ownerAI.playerID);
+						avatars[i].networkView.RPC("HitPlayer", RPCMode.All, newDamage, classID, ownerAI.playerID);
 						MetricsData.meteorHits++;
 						MetricsData.meteorDamage+=newDamage;
 						otherAvatarAI.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;

@@ -104,11 +104,14 @@ public class MysticShurikenGeneric : MonoBehaviour {
 			damage *= rankMultiplier;
 			range *= rankMultiplier;
 			lifetime *= rankMultiplier;
-			damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+			damage *= owner.GetComponent<GameAIScript>().damageModifier;
 		}
 	}
 	
 	void DestroyOnTerrain(Collider other) {
+		if (!networkView.isMine) {
+			return;
+		}
 		if (other.tag == "Terrain") {
 			if (hasHitTerrain) {
 				// destroyBuffer only grows while returning. Requiring 0.1 s keeps the contact that

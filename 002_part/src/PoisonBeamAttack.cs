@@ -46,8 +46,10 @@ public class PoisonBeamAttack : MonoBehaviour {
 		
 		ScaleAttributes();
 		
-		//store the original movement of the player so drifting can be calculated
-		playerBoostMovement = owner.GetComponent<MovementController>().velocity;
+		//store the original movement of the player so drifting can be calculated (only the owner moves it)
+		if(networkView.isMine){
+			playerBoostMovement = owner.GetComponent<MovementController>().velocity;
+		}
 	}
 	
 	void ScaleAttributes(){
@@ -65,11 +67,11 @@ public class PoisonBeamAttack : MonoBehaviour {
 		float multiplier = Mathf.Pow(1.03f, spellLvl);
 		initialDamage = initialDamage + (.02f*(spellLvl-1));
 		initialDamage = initialDamage*multiplier;
-        initialDamage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+        initialDamage *= owner.GetComponent<GameAIScript>().damageModifier;
         
 		dotDamagePerSecond = dotDamagePerSecond + (.03f*(spellLvl-1));
 		dotDamagePerSecond = dotDamagePerSecond*multiplier;
-		dotDamagePerSecond *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		dotDamagePerSecond *= owner.GetComponent<GameAIScript>().damageModifier;
 
 		range = range*multiplier;
 		lifetime = lifetime*multiplier;
@@ -157,7 +159,7 @@ public class PoisonBeamAttack : MonoBehaviour {
 			other.networkView.RPC("HitPlayer", RPCMode.All, initialDamage, piScript.classID, piScript.playerID);
 			
 			MetricsData.poisonBeamHits++;
-			MetricsData.poisonBeamDamage += initialDamage + dotDamagePerSecond*0.25f*dotDuration;
+			MetricsData.poisonBeamDamage += initialDamage + dotDamagePerSecond*0.5f*dotDuration;
 			
             // maxStacks limits how many poison applications can stack on the target.
             other.networkView.RPC("AddDOT", RPCMode.All, "Poison", "Poisoned.",

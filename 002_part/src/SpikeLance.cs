@@ -86,7 +86,7 @@ public class SpikeLance : MonoBehaviour {
 		range *= rankMultiplier;
 		damage *= rankMultiplier;
 		lifetime *= rankMultiplier;
-		damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		damage *= owner.GetComponent<GameAIScript>().damageModifier;
 	}
 	
 	void DestroyOnTerrain(Collider other) {
@@ -98,7 +98,7 @@ public class SpikeLance : MonoBehaviour {
 			damage *= 1 + damageIncreasePercentage;
 			Debug.Log(damage);
 			DestroyProjectile();
-			Instantiate(explosionEffect, transform.position, Quaternion.identity);
+			Network.Instantiate(explosionEffect, transform.position, Quaternion.identity, 0);
 		}
 	}
 	
@@ -169,9 +169,9 @@ public class SpikeLance : MonoBehaviour {
 		float displayMinDamage = damage + 0.06f * (spellRank - 1);
 		displayMinDamage *= rankMultiplier;
 		displayMinDamage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
-		// The maximum uses this instance's current distanceTravelled, with the same 500-unit
-		// divisor and cap as a player hit.
-		float damageIncreasedPercent = distanceTravelled / 500 * percentIncreasePer100;
+		// The maximum uses the distance flown at full charge over the whole ranked lifetime, with the
+		// same 500-unit divisor and cap as a player hit.
+		float damageIncreasedPercent = speed * lifetime * rankMultiplier / 500 * percentIncreasePer100;
 		if (damageIncreasedPercent > 1) {
 			damageIncreasedPercent = 1;
 		}

@@ -95,9 +95,8 @@ public class ThornAttack : MonoBehaviour {
 		
 			//handle proper collision
 			DestroyProjectile();
-			// This explosion uses local Instantiate, so it appears only on the owning client. The
-			// player-hit path uses Network.Instantiate.
-			Instantiate(explosionEffect, transform.position, Quaternion.identity);
+			// As on a player hit, the explosion is networked so every client sees it.
+			Network.Instantiate(explosionEffect, transform.position, Quaternion.identity, 0);
 		}
 	}
 	
@@ -154,7 +153,7 @@ public class ThornAttack : MonoBehaviour {
 		
 		movementVector = targetPoint - spellPosition;
 		movementVector.Normalize();
-		transform.rotation = new Quaternion(0, 0, Mathf.Atan2(movementVector.y, movementVector.x), 0);
+		transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(movementVector.y, movementVector.x) * Mathf.Rad2Deg, new Vector3(0, 0, 1));
 		
 	}
 

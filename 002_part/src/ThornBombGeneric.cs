@@ -50,7 +50,7 @@ public class ThornBombGeneric : MonoBehaviour {
 		thornsToSpawn = (int)(thornsToSpawn * ((1+chargeModifier) / 2));
 		// Thorn damage goes from 0.75x at no charge to 1x at full charge.
 		thornDamage *= (3 + chargeModifier) / 4;
-		thornDamage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		thornDamage *= owner.GetComponent<GameAIScript>().damageModifier;
 		playerBoostMovement = owner.GetComponent<MovementController>().velocity;
 	}
 	
@@ -119,7 +119,7 @@ public class ThornBombGeneric : MonoBehaviour {
 	void ScaleAttributes() {
 		if (networkView.isMine) {
 			// Get player level
-			GameObject playerObject = GameObject.FindWithTag("NetworkAvatar");
+			GameObject playerObject = owner;
 			GameAIScript charPlayerScript = playerObject.GetComponent<GameAIScript>();
 			float playerRankEffect = Mathf.Pow(1.08f, charPlayerScript.playerLevel);
 			// Spell Rank
@@ -136,6 +136,9 @@ public class ThornBombGeneric : MonoBehaviour {
 	}
 	
 	void DestroyOnTerrain(Collider other) {
+		if (!networkView.isMine) {
+			return;
+		}
 		if (other.tag == "Terrain") {
 			Debug.Log("Terrain Hit!");
 			SpawnThorns();

@@ -74,7 +74,7 @@ public class WaterShotgunGeneric : MonoBehaviour {
 		damage += (float)(rank * .8f) /5.0f;
 		speed *= Mathf.Pow(1.03f, rank);
 		lifetime *= Mathf.Pow(1.03f, rank);
-		damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		damage *= gameObject.GetComponent<_SpellManager>().owner.GetComponent<GameAIScript>().damageModifier;
 	}
 	
 	void InstantiateShells() {
@@ -128,10 +128,10 @@ public class WaterShotgunGeneric : MonoBehaviour {
 	
 	public override string ToString() {
 		int rank = gameObject.GetComponent<_SpellManager>().spellRank;
-		// Tooltip recomputes the rank bonus with 0.2 per rank to match the 0.8/5 used in
-		// ScaleAttributes, and ignores charge.
+		// Tooltip recomputes the rank bonus with the 0.8/5 per rank used in ScaleAttributes, and
+		// ignores charge.
 		int numShells = numberOfShells + (rank - 1) * 1;
-		float dmg = damage + ((float)rank*.2f);
+		float dmg = damage + ((float)rank*.8f)/5.0f;
 		
 		dmg *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
 		
