@@ -111,7 +111,7 @@ public class FlameSprintEffect : MonoBehaviour {
 		if (myAI.teamID != otherAI.teamID) {
 			myAI.PerformDamageReaction(damage);
 			otherAI.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;
-			other.networkView.RPC("HitPlayer", RPCMode.AllBuffered, damage, myAI.classID, myAI.playerID);
+			other.networkView.RPC("HitPlayer", RPCMode.All, damage, myAI.classID, myAI.playerID);
 			
 		
 		}

@@ -112,7 +112,7 @@ public class HydrobeamAttack : MonoBehaviour {
             slowModifier = 0.4f;
         }
 
-        damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+        damage *= owner.GetComponent<GameAIScript>().damageModifier;
     }
 
     void DestroyOnTerrain(Collider other)

@@ -66,7 +66,7 @@ public class SnowballGeneric : MonoBehaviour {
 		damagePerSpeed += 0.01f * spellRank;
 		startupPush += 2 * spellRank;
 		lifetime += 0.2f * spellRank;
-		damagePerSpeed *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		damagePerSpeed *= gameObject.GetComponent<_SpellManager>().owner.GetComponent<GameAIScript>().damageModifier;
 	}
 	
 	void FixedUpdate () {

@@ -87,7 +87,7 @@ public class SpawnedThorn : MonoBehaviour {
 				
 				ownerAI.PerformDamageReaction(damage);
 				otherAI.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;
-				other.networkView.RPC("HitPlayer", RPCMode.AllBuffered, damage, 0, ownerAI.playerID);
+				other.networkView.RPC("HitPlayer", RPCMode.All, damage, 0, ownerAI.playerID);
 				MetricsData.thornBombHits++;
 				MetricsData.thornBombDamage+=damage;
 				Network.Instantiate(explosionEffect, transform.position, Quaternion.identity, 0);

@@ -92,7 +92,7 @@ public class WaterJetpackUtility : MonoBehaviour {
 		speed = speed*multiplier;
 		lifetime = lifetime*multiplier;
 		
-		damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		damage *= owner.GetComponent<GameAIScript>().damageModifier;
 	}
 	
 	void DestroyOnTerrain(Collider other){

@@ -98,7 +98,7 @@ public class WaterShotgunSpell : MonoBehaviour {
 			
 			myAI.PerformDamageReaction(damage);
 			otherAI.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;
-			other.networkView.RPC("HitPlayer", RPCMode.AllBuffered, damage, myAI.classID, myAI.playerID);
+			other.networkView.RPC("HitPlayer", RPCMode.All, damage, myAI.classID, myAI.playerID);
 			MetricsData.waterShotgunHits++;
 			MetricsData.waterShotgunDamage+=damage;
 			
