@@ -78,6 +78,11 @@ public class AvatarJobsTests
 			Assert.Equal(lobby.playerNames[i], bot.playerName);
 			Assert.Equal(Tagged("RespawnTeam" + bot.teamID).transform.position.x, bot.transform.position.x, 3);
 		}
+
+		// the camera and the stat screen follow my avatar, not the other player's
+		Play.Run(0.1f);
+		Assert.Same(me.transform, Camera.main.GetComponent<SmoothPlatformerCamera>().target);
+		Assert.Same(me.gameObject, Tagged("StatAllocator").GetComponent<StatAllocator>().player);
 	}
 
 	[Fact]

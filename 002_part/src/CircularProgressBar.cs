@@ -20,7 +20,7 @@ public class CircularProgressBar : MonoBehaviour {
 	void Update () {
 		// The avatar may not exist yet, so lookups retry every frame until it is found.
 		if(obj == null) {
-			obj = GameObject.FindWithTag("NetworkAvatar");
+			obj = GLOBALS.player;
 			return;
 		}
 		

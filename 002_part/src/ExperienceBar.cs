@@ -19,9 +19,9 @@ public class ExperienceBar : MonoBehaviour
 	void Update () 
 	{
 		//If the player has been created, set the item to track to the player's levelingscript
-		if(GameObject.FindWithTag("NetworkAvatar") && playerToTrack == null)
+		if(GLOBALS.player && playerToTrack == null)
 		{
-			playerToTrack = GameObject.FindWithTag("NetworkAvatar");
+			playerToTrack = GLOBALS.player;
 		}
 	}
 	

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the local avatar's level, searching by tag until the avatar exists.
+/// Shows the local avatar's level, looking it up until the avatar exists.
 /// </summary>
 public class GUILevel : MonoBehaviour
 {
@@ -19,7 +19,7 @@ public class GUILevel : MonoBehaviour
     {
         if (data == null)
         {
-            GameObject player = GameObject.FindWithTag("NetworkAvatar");
+            GameObject player = GLOBALS.player;
             if (player != null)
             {
                 data = player.GetComponent<GameAIScript>();

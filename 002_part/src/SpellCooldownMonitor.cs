@@ -14,8 +14,8 @@ public class SpellCooldownMonitor : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Reads cooldowns from the first avatar found by tag each frame.
-		obj = GameObject.FindWithTag("NetworkAvatar");
+		// Reads cooldowns from this instance's own avatar each frame.
+		obj = GLOBALS.player;
 		if(obj == null) { 
 		} else {
 			spellLib = obj.GetComponent<SpellGenerator>();

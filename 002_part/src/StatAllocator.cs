@@ -59,7 +59,7 @@ public class StatAllocator : MonoBehaviour {
 	void Update () {
 		if (player == null)
 		{
-			player = GameObject.FindGameObjectWithTag("NetworkAvatar");
+			player = GLOBALS.player;
 		}
 		else
 		{

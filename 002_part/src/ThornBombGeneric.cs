@@ -203,7 +203,7 @@ public class ThornBombGeneric : MonoBehaviour {
 			"Fires a bomb at the given location. " +
 			"If it hits a target (or reaches its destination) " +
 			"it will fire damaging thorns out in all directions.";
-		GameObject playerObject = GameObject.FindWithTag("NetworkAvatar");
+		GameObject playerObject = GLOBALS.player;
 		GameAIScript charPlayerScript = playerObject.GetComponent<GameAIScript>();
 		float playerRankEffect = Mathf.Pow(1.08f, charPlayerScript.playerLevel);
 		// Spell Rank

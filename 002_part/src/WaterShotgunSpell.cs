@@ -77,9 +77,9 @@ public class WaterShotgunSpell : MonoBehaviour {
 		
 		if (other.tag == "Terrain") {
 			
-			// The terrain impact effect is created only on this client. The player-hit effect
-			// below is network-instantiated for everyone.
-			Object.Instantiate(explosionEffect, transform.position, Quaternion.identity);
+			// As the player-hit effect below, the terrain impact effect is network-instantiated
+			// for everyone.
+			Network.Instantiate(explosionEffect, transform.position, Quaternion.identity, 0);
 			DestroyProjectile();
 		}
 	}

@@ -27,10 +27,10 @@ public class SmoothPlatformerCamera : MonoBehaviour {
 		bool returnStatement = true;
 		Vector3 targetPos = new Vector3();
 		if (locked == returnStatement) {
-			// The avatar may spawn after the camera; the first one found is cached.
-			if (GameObject.FindWithTag("NetworkAvatar") != null) {
+			// The avatar may spawn after the camera; this instance's own avatar is cached.
+			if (GLOBALS.player != null) {
 				if (target == null) {
-					target = GameObject.FindWithTag("NetworkAvatar").transform;
+					target = GLOBALS.player.transform;
 				}
 		
 				targetPos = target.position + offsetVector;
