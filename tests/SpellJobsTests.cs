@@ -70,6 +70,19 @@ public class SpellJobsTests
 		return System.Array.Find(Live<SpellCooldownMonitor>(), m => m.spellIndex == slot).guiText.text;
 	}
 
+	// the bot (team 2) sets a ground trap of spellLists: a mesh of the trap's own, beside its
+	// outline, shows me the fade of its distance, (1 - d / 25) * 0.75, frame after frame
+	static void EnemyTrapFades (GameAIScript foe, int spell)
+	{
+		BotSpellGenerator bot = foe.GetComponent<BotSpellGenerator>();
+		bot.spells[2] = SpellPrefabs.spellLists[spell];
+		GameObject trap = bot.CastSpell(2);
+		Renderer body = Scenes.Make("Body", "Untagged", trap).AddComponent<MeshRenderer>();
+		Play.Run(0.5f);
+		float d = Vector3.Distance(Play.Avatar().transform.position, trap.transform.position);
+		Assert.Equal((1 - Mathf.Min(d, 25) / 25) * 0.75f, body.material.color.a, 2);
+	}
+
 	[Fact]
 	public void Job10EachButtonCastsItsSlotAndTheHudShowsIconsCooldownsAndTheCharge ()
 	{
@@ -170,6 +183,9 @@ public class SpellJobsTests
 		// the meteor's tooltip at rank 3: (damage + 1.3 a rank) x 1.03^rank, times ten
 		float damage = SpellPrefabs.spellLists[0].GetComponent<MeteorGeneric>().damage;
 		Assert.Contains("Damage: " + (int)((damage + 1.3f * 2) * Mathf.Pow(1.03f, 3) * me.damageModifier * 10), Tooltip(0, 100));
+
+		// the bot's Seismic Trap fades with its distance from me
+		EnemyTrapFades(Foe(10), 5);
 	}
 
 	[Fact]
@@ -222,6 +238,9 @@ public class SpellJobsTests
 		// the cloud's tooltip at rank 3: healing a second + 0.35 a rank, times ten
 		float healing = SpellPrefabs.spellLists[9].GetComponent<RehydrationDefense>().healingPerSecond;
 		Assert.Contains("Healing Per Second: " + (int)((healing + .35f * 2) * 10) + ".", Tooltip(1, -140));
+
+		// the bot's Geyser trap fades with its distance from me
+		EnemyTrapFades(Foe(10), 11);
 	}
 
 	[Fact]
@@ -260,5 +279,8 @@ public class SpellJobsTests
 		Assert.True(foe.currentHealth < hp);
 		Assert.Contains(foe.activeMovementBuffs, b => b.buffName == "Rooted" && b.movementModifier == 0);
 		Assert.Contains(foe.activeDots, d => d.buffName == "Burning");
+
+		// the bot's Nature Trap fades with its distance from me
+		EnemyTrapFades(Foe(10), 17);
 	}
 }

@@ -139,7 +139,7 @@ public class FlameTrapUtility : MonoBehaviour {
                 color = Color.red;
             }
 
-            color.a *= alpha;
+            color.a = alpha;
             renderers[i].renderer.material.color = color;
 
             Debug.Log(alpha);

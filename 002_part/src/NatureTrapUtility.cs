@@ -134,7 +134,7 @@ public class NatureTrapUtility : MonoBehaviour {
 	    	if(i == 0){
 	    		col = Color.green;
 	    	}
-	    	col.a = col.a*toReturn;
+	    	col.a = toReturn;
 	    	renderers[i].renderer.material.color = col;
 	    	
 	    }

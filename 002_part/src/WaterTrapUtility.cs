@@ -137,7 +137,7 @@ public class WaterTrapUtility : MonoBehaviour {
 					newColor = Color.blue;
 				}
 				
-				newColor.a*=alpha;
+				newColor.a = alpha;
 				renderer.material.color = newColor;
 			Debug.Log(alpha);
 				i++;
