@@ -113,6 +113,20 @@ public class ArenaJobsTests
 		Host.SetAxis("Movement", 0);
 		Assert.True(me.transform.position.x > -226 && me.transform.position.y > -94.1f);
 
+		// the map toggled back, in the arena master's helpful aura each tick's stack raises my damage by
+		// his base, the fifth is his supremacy, and none goes past his maximum
+		me.networkView.RPC("ToggleMap", RPCMode.All);
+		GameMasterAura master = One<GameMasterAura>();
+		for (int i = 0; i < 60 * 6 && !me.activeDamageBuffs.Exists(b => b.buffName == "Arena Master Supremacy!"); i++) {
+			me.transform.position = new Vector3(master.transform.position.x, -109, 0);
+			Host.Step();
+			DamageBuff stack = me.activeDamageBuffs.Find(b => b.buffName == "Arena Master Supremacy");
+			if (stack != null)
+				Assert.Equal(Mathf.Pow(master.baseDamageModifier, stack.numCharges), stack.damageModifier, 3);
+		}
+		DamageBuff supremacy = me.activeDamageBuffs.Find(b => b.buffName == "Arena Master Supremacy!");
+		Assert.Equal(Mathf.Min(Mathf.Pow(master.baseDamageModifier, 5), master.maximumDamageModifier), supremacy.damageModifier, 3);
+
 		me.transform.position = GameObject.Find("MapBounds").transform.position;
 		Play.Run(0.1f);
 		Assert.True(me.isDead);

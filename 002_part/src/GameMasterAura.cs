@@ -84,7 +84,7 @@ public class GameMasterAura : MonoBehaviour {
 		
 		if(buffCount >= 5) {
 			// If we're at five buffs, we should give ourselves the ultimate buff.
-			float multiplier = Mathf.Max(Mathf.Pow(baseDamageModifier, buffCount), maximumDamageModifier);
+			float multiplier = Mathf.Min(Mathf.Pow(baseDamageModifier, buffCount), maximumDamageModifier);
 			DamageBuff newBuff = new DamageBuff("Arena Master Supremacy!",
 				"Increased damage from the arena master.",
 				30,
@@ -104,7 +104,7 @@ public class GameMasterAura : MonoBehaviour {
 			MetricsData.arenaMasterGains += 1;
 		} else {
 			// Otherwise, let's give them another stacking buff.
-			float multiplier = Mathf.Max(Mathf.Pow(baseDamageModifier, buffCount), maximumDamageModifier);
+			float multiplier = Mathf.Min(Mathf.Pow(baseDamageModifier, buffCount), maximumDamageModifier);
 			// The stacking buff is replaced, not added, and carries the new stack count. Its
 			// 2-second duration lets the stacks lapse when the player leaves the zone.
 			DamageBuff newBuff = new DamageBuff("Arena Master Supremacy",
