@@ -218,12 +218,23 @@ public class SpellJobsTests
 		Until(() => foe.currentHealth < foeHp);
 		Assert.Equal(me.playerID, foe.killerID);
 
-		// the Water Cloud above me heals me
+		// the Water Cloud above me heals me its 0.4 a second (rank 1), once
 		Play.Run(0.5f);
 		hp = me.currentHealth;
 		Play.Tap("Defensive Spell");
 		Play.Run(1);
-		Assert.True(me.currentHealth > hp + 0.3f);
+		Assert.InRange(me.currentHealth - hp, 0.3f, 0.45f);
+
+		// a teammate's cloud from another peer heals me as well, once its state has come
+		GameObject mine = Live<RehydrationDefense>()[0].gameObject;
+		GameObject theirs = Play.RemoteCopy(SpellPrefabs.spellLists[9], mine.transform.position);
+		Host.Step();
+		Host.Serialize(mine.networkView, theirs.networkView);
+		Network.Destroy(mine);
+		Host.Step();
+		hp = me.currentHealth;
+		Play.Run(1);
+		Assert.InRange(me.currentHealth - hp, 0.3f, 0.45f);
 
 		// Tidal Boost hurts the bot and knocks it away, and throws me back
 		foeHp = foe.currentHealth;

@@ -88,10 +88,9 @@ public class RehydrationDefense : MonoBehaviour {
 			GameAIScript script = other.GetComponent<GameAIScript>();
 			// Only the client that owns the avatar heals it, so each player is healed once. Health
 			// is clamped to maxHealth.
-			if(teamID == script.teamID && other.networkView.isMine){
+			if(gameObject.GetComponent<_SpellManager>().teamID == script.teamID && other.networkView.isMine){
 				
 				script.DamagePlayer(-(healingPerSecond*Time.deltaTime), 1);
-				script.currentHealth = script.currentHealth + healingPerSecond*Time.deltaTime;
 			
 				if(script.currentHealth > script.maxHealth){
 				
