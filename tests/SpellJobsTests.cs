@@ -293,5 +293,14 @@ public class SpellJobsTests
 
 		// the bot's Nature Trap fades with its distance from me
 		EnemyTrapFades(Foe(10), 17);
+
+		// another peer's Tree Wall: its seed here waits for its owner to remove it, and its tree here
+		// grows where it came, with no terrain of its own to follow
+		GameObject seed = Play.RemoteCopy(SpellPrefabs.spellLists[14], me.transform.position + new Vector3(0, 30, 0));
+		GameObject tree = Play.RemoteCopy(SpellPrefabs.spellLists[14].GetComponent<TreeWallDefense>().treeObject, me.transform.position + new Vector3(0, 20, 0));
+		Play.Run(1.2f);
+		Assert.True(seed != null);
+		Assert.InRange(tree.transform.localScale.x, 0.95f, 1f);
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception in TreeEffect"));
 	}
 }

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Grows from zero to full scale over spawnTime, stays attached to collidedObject and is destroyed
-/// locally after lifetime. collidedObject must be assigned before Start.
+/// locally after lifetime. Only the owner's seed assigns collidedObject, before Start; a copy on
+/// another peer has none and stays where it was spawned.
 /// </summary>
 public class TreeEffect : MonoBehaviour {
 
@@ -22,7 +23,9 @@ public class TreeEffect : MonoBehaviour {
 		
 		defaultScale = transform.localScale;
 		
-		offset = gameObject.transform.position - collidedObject.transform.position;
+		if (collidedObject) {
+			offset = gameObject.transform.position - collidedObject.transform.position;
+		}
 		
 	}
 	
@@ -45,6 +48,8 @@ public class TreeEffect : MonoBehaviour {
 			Object.Destroy(gameObject);
 		}
 		
-		gameObject.transform.position = collidedObject.transform.position - (-offset);
+		if (collidedObject) {
+			gameObject.transform.position = collidedObject.transform.position - (-offset);
+		}
 	}
 }

@@ -114,7 +114,7 @@ public class TreeWallDefense : MonoBehaviour {
 	
 	void CheckSpellLifetime(){
 		//destroy the projectile if its existed past it's time limit
-		if(currentTimeActive >= lifetime){
+		if(networkView.isMine && currentTimeActive >= lifetime){
 			DestroyProjectile();
 		}
 	}
