@@ -18,6 +18,7 @@ public class FlameTrapUtility : MonoBehaviour {
     private float currentTimeActive;
 
     private bool increasingAlpha;
+    private bool isDestroyed;
 
     public Transform explosionEffect;
 
@@ -195,7 +196,8 @@ public class FlameTrapUtility : MonoBehaviour {
 
     void DestroyOnPlayer(Collider other)
     {
-        if (!networkView.isMine)
+        // A trap already set off hurts no second enemy.
+        if (!networkView.isMine || isDestroyed)
         {
             return;
         }
@@ -237,7 +239,11 @@ public class FlameTrapUtility : MonoBehaviour {
 
     void DestroyProjectile()
     {
-        Network.Destroy(gameObject);
+        if (!isDestroyed)
+        {
+            isDestroyed = true;
+            Network.Destroy(gameObject);
+        }
     }
 
     void CheckSpellLifetime()

@@ -33,6 +33,7 @@ public class NatureTrapUtility : MonoBehaviour {
 	public Color[] outlineColors;
 
 	bool increasingAlpha;
+	bool isDestroyed;
 
 
 	// Use this for initialization
@@ -195,7 +196,8 @@ public class NatureTrapUtility : MonoBehaviour {
 
 	void DestroyOnPlayer(Collider other){
 	
-		if(!networkView.isMine){
+		// A trap already set off hurts no second enemy.
+		if(!networkView.isMine || isDestroyed){
 		
 			return;
 		}
@@ -235,7 +237,10 @@ public class NatureTrapUtility : MonoBehaviour {
 	}
 	
 	void DestroyProjectile(){
-		Network.Destroy(gameObject);
+		if(!isDestroyed){
+			isDestroyed = true;
+			Network.Destroy(gameObject);
+		}
 	}
 	
 	void CheckSpellLifetime(){

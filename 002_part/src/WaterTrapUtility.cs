@@ -30,6 +30,7 @@ public class WaterTrapUtility : MonoBehaviour {
 	
 	Vector3 offset;
 	bool increasingAlpha;
+	bool isDestroyed;
 	
 	public GameObject indicatorPlane;
 	public Texture[] indicators;
@@ -191,8 +192,9 @@ public class WaterTrapUtility : MonoBehaviour {
 			return;
 		}
 		
-		// Only the owning instance applies a hit, so the RPCs are sent once per hit.
-		if (!networkView.isMine){
+		// Only the owning instance applies a hit, so the RPCs are sent once per hit, and a trap
+		// already set off applies no second one.
+		if (!networkView.isMine || isDestroyed){
 			return;
 		}
 		
@@ -217,7 +219,10 @@ public class WaterTrapUtility : MonoBehaviour {
 	
 	void DestroyProjectile() {
 		
-		Network.Destroy(gameObject);
+		if (!isDestroyed) {
+			isDestroyed = true;
+			Network.Destroy(gameObject);
+		}
 	}
 	
 	void CheckSpellLifetime() {
