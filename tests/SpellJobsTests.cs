@@ -252,6 +252,16 @@ public class SpellJobsTests
 
 		// the bot's Geyser trap fades with its distance from me
 		EnemyTrapFades(Foe(10), 11);
+
+		// the bot's Aquatic Pulse, cast where I stand, hurts me from its first physics step and ends
+		foe = Foe(0);
+		bot.spells[1] = SpellPrefabs.spellLists[8];
+		hp = me.currentHealth;
+		GameObject pulse = bot.CastSpell(1);
+		Host.Step();
+		Assert.True(me.currentHealth < hp);
+		Assert.Equal(foe.playerID, me.killerID);
+		Assert.True(pulse == null);
 	}
 
 	[Fact]
