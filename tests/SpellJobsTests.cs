@@ -71,7 +71,8 @@ public class SpellJobsTests
 	}
 
 	// the bot (team 2) sets a ground trap of spellLists: a mesh of the trap's own, beside its
-	// outline, shows me the fade of its distance, (1 - d / 25) * 0.75, frame after frame
+	// outline, shows me the fade of its distance, (1 - d / 25) * 0.75, frame after frame; so does
+	// the trap's copy from another peer, whose state comes after the copy's Start
 	static void EnemyTrapFades (GameAIScript foe, int spell)
 	{
 		BotSpellGenerator bot = foe.GetComponent<BotSpellGenerator>();
@@ -79,8 +80,20 @@ public class SpellJobsTests
 		GameObject trap = bot.CastSpell(2);
 		Renderer body = Scenes.Make("Body", "Untagged", trap).AddComponent<MeshRenderer>();
 		Play.Run(0.5f);
+		Assert.Equal(Fade(trap), body.material.color.a, 2);
+
+		GameObject copy = Play.RemoteCopy(SpellPrefabs.spellLists[spell], trap.transform.position);
+		body = Scenes.Make("Body", "Untagged", copy).AddComponent<MeshRenderer>();
+		Host.Step();
+		Host.Serialize(trap.networkView, copy.networkView);
+		Play.Run(0.2f);
+		Assert.Equal(Fade(copy), body.material.color.a, 2);
+	}
+
+	static float Fade (GameObject trap)
+	{
 		float d = Vector3.Distance(Play.Avatar().transform.position, trap.transform.position);
-		Assert.Equal((1 - Mathf.Min(d, 25) / 25) * 0.75f, body.material.color.a, 2);
+		return (1 - Mathf.Min(d, 25) / 25) * 0.75f;
 	}
 
 	[Fact]

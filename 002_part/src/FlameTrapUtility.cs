@@ -96,6 +96,9 @@ public class FlameTrapUtility : MonoBehaviour {
             fallSpeed += 10f * Time.deltaTime;
         }
 
+        // A copy from another peer gets its team with the owner's state, which may come after Start.
+        teamID = gameObject.GetComponent<_SpellManager>().teamID;
+
         // Team IDs index these arrays from 1, so teamID must lie between 1 and the array length.
         outline.renderer.material.color = outlineColors[teamID - 1];
 

@@ -93,6 +93,9 @@ public class NatureTrapUtility : MonoBehaviour {
         }
 		
         
+        // A copy from another peer gets its team with the owner's state, which may come after Start.
+        teamID = gameObject.GetComponent<_SpellManager>().teamID;
+
         // Both arrays are indexed by teamID - 1. Team IDs must start at 1, with one entry per
         // team.
         outline.renderer.material.color = outlineColors[teamID - 1];

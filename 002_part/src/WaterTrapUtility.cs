@@ -96,6 +96,8 @@ public class WaterTrapUtility : MonoBehaviour {
 			fallingToGravity = true;
 			fallSpeed += 10.0f *Time.deltaTime;
 		}
+		// A copy from another peer gets its team with the owner's state, which may come after Start.
+		teamID = gameObject.GetComponent<_SpellManager>().teamID;
 		// teamID must be 1 or more and within outlineColors and indicators. Team 1 uses index 0.
 		outline.renderer.material.color = outlineColors[teamID-1];
 		
