@@ -84,8 +84,9 @@ public class TreeWallDefense : MonoBehaviour {
 			
 		if(other.tag == "Terrain"){
 		
-			// Only the owner spawns the tree, so each seed yields at most one.
-			if(networkView.isMine){
+			// Only the owner spawns the tree, and a seed already spent spawns none, so each seed
+			// yields at most one.
+			if(networkView.isMine && !isDestroyed){
 				//handle proper collision
 				GameObject tree = (GameObject)Network.Instantiate(treeObject, transform.position, Quaternion.identity,0);
 				
