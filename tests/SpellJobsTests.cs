@@ -73,6 +73,32 @@ public class SpellJobsTests
 		return System.Array.Find(Live<SpellCooldownMonitor>(), m => m.spellIndex == slot).guiText.text;
 	}
 
+	// the bot (team 2) sets a ground trap of spellLists: a mesh of the trap's own, beside its
+	// outline, shows me the fade of its distance, (1 - d / 25) * 0.75, frame after frame; so does
+	// the trap's copy from another peer, whose state comes after the copy's Start
+	static void EnemyTrapFades (GameAIScript foe, int spell)
+	{
+		BotSpellGenerator bot = foe.GetComponent<BotSpellGenerator>();
+		bot.spells[2] = SpellPrefabs.spellLists[spell];
+		GameObject trap = bot.CastSpell(2);
+		Renderer body = Scenes.Make("Body", "Untagged", trap).AddComponent<MeshRenderer>();
+		Play.Run(0.5f);
+		Assert.Equal(Fade(trap), body.material.color.a, 2);
+
+		GameObject copy = Play.RemoteCopy(SpellPrefabs.spellLists[spell], trap.transform.position);
+		body = Scenes.Make("Body", "Untagged", copy).AddComponent<MeshRenderer>();
+		Host.Step();
+		Host.Serialize(trap.networkView, copy.networkView);
+		Play.Run(0.2f);
+		Assert.Equal(Fade(copy), body.material.color.a, 2);
+	}
+
+	static float Fade (GameObject trap)
+	{
+		float d = Vector3.Distance(Play.Avatar().transform.position, trap.transform.position);
+		return (1 - Mathf.Min(d, 25) / 25) * 0.75f;
+	}
+
 	[Fact]
 	public void Job10EachButtonCastsItsSlotAndTheHudShowsIconsCooldownsAndTheCharge ()
 	{
@@ -185,6 +211,9 @@ public class SpellJobsTests
 		// the meteor's tooltip at rank 3: (damage + 1.3 a rank) x 1.03^rank, times ten
 		float damage = SpellPrefabs.spellLists[0].GetComponent<MeteorGeneric>().damage;
 		Assert.Contains("Damage: " + (int)((damage + 1.3f * 2) * Mathf.Pow(1.03f, 3) * me.damageModifier * 10), Tooltip(0, 100));
+
+		// the bot's Seismic Trap fades with its distance from me
+		EnemyTrapFades(Foe(10), 5);
 	}
 
 	[Fact]
@@ -217,12 +246,23 @@ public class SpellJobsTests
 		Until(() => foe.currentHealth < foeHp);
 		Assert.Equal(me.playerID, foe.killerID);
 
-		// the Water Cloud above me heals me
+		// the Water Cloud above me heals me its 0.4 a second (rank 1), once
 		Play.Run(0.5f);
 		hp = me.currentHealth;
 		Play.Tap("Defensive Spell");
 		Play.Run(1);
-		Assert.True(me.currentHealth > hp + 0.3f);
+		Assert.InRange(me.currentHealth - hp, 0.3f, 0.45f);
+
+		// a teammate's cloud from another peer heals me as well, once its state has come
+		GameObject mine = Live<RehydrationDefense>()[0].gameObject;
+		GameObject theirs = Play.RemoteCopy(SpellPrefabs.spellLists[9], mine.transform.position);
+		Host.Step();
+		Host.Serialize(mine.networkView, theirs.networkView);
+		Network.Destroy(mine);
+		Host.Step();
+		hp = me.currentHealth;
+		Play.Run(1);
+		Assert.InRange(me.currentHealth - hp, 0.3f, 0.45f);
 
 		// Tidal Boost hurts the bot and knocks it away, and throws me back
 		foeHp = foe.currentHealth;
@@ -237,6 +277,19 @@ public class SpellJobsTests
 		// the cloud's tooltip at rank 3: healing a second + 0.35 a rank, times ten
 		float healing = SpellPrefabs.spellLists[9].GetComponent<RehydrationDefense>().healingPerSecond;
 		Assert.Contains("Healing Per Second: " + (int)((healing + .35f * 2) * 10) + ".", Tooltip(1, -140));
+
+		// the bot's Geyser trap fades with its distance from me
+		EnemyTrapFades(Foe(10), 11);
+
+		// the bot's Aquatic Pulse, cast where I stand, hurts me from its first physics step and ends
+		foe = Foe(0);
+		bot.spells[1] = SpellPrefabs.spellLists[8];
+		hp = me.currentHealth;
+		GameObject pulse = bot.CastSpell(1);
+		Host.Step();
+		Assert.True(me.currentHealth < hp);
+		Assert.Equal(foe.playerID, me.killerID);
+		Assert.True(pulse == null);
 	}
 
 	[Fact]
@@ -321,5 +374,17 @@ public class SpellJobsTests
 		Host.Step();
 		ThornAttack thorn = Live<ThornAttack>()[0];
 		Assert.InRange(Vector3.Distance(thorn.transform.rotation * Vector3.right, thorn.movementVector), 0f, 0.01f);
+
+		// the bot's Nature Trap fades with its distance from me
+		EnemyTrapFades(Foe(10), 17);
+
+		// another peer's Tree Wall: its seed here waits for its owner to remove it, and its tree here
+		// grows where it came, with no terrain of its own to follow
+		GameObject seed = Play.RemoteCopy(SpellPrefabs.spellLists[14], me.transform.position + new Vector3(0, 30, 0));
+		GameObject tree = Play.RemoteCopy(SpellPrefabs.spellLists[14].GetComponent<TreeWallDefense>().treeObject, me.transform.position + new Vector3(0, 20, 0));
+		Play.Run(1.2f);
+		Assert.True(seed != null);
+		Assert.InRange(tree.transform.localScale.x, 0.95f, 1f);
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception in TreeEffect"));
 	}
 }

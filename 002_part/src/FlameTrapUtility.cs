@@ -18,6 +18,7 @@ public class FlameTrapUtility : MonoBehaviour {
     private float currentTimeActive;
 
     private bool increasingAlpha;
+    private bool isDestroyed;
 
     public Transform explosionEffect;
 
@@ -95,6 +96,9 @@ public class FlameTrapUtility : MonoBehaviour {
             fallSpeed += 10f * Time.deltaTime;
         }
 
+        // A copy from another peer gets its team with the owner's state, which may come after Start.
+        teamID = gameObject.GetComponent<_SpellManager>().teamID;
+
         // Team IDs index these arrays from 1, so teamID must lie between 1 and the array length.
         outline.renderer.material.color = outlineColors[teamID - 1];
 
@@ -139,7 +143,7 @@ public class FlameTrapUtility : MonoBehaviour {
                 color = Color.red;
             }
 
-            color.a *= alpha;
+            color.a = alpha;
             renderers[i].renderer.material.color = color;
 
             Debug.Log(alpha);
@@ -195,7 +199,8 @@ public class FlameTrapUtility : MonoBehaviour {
 
     void DestroyOnPlayer(Collider other)
     {
-        if (!networkView.isMine)
+        // A trap already set off hurts no second enemy.
+        if (!networkView.isMine || isDestroyed)
         {
             return;
         }
@@ -237,7 +242,11 @@ public class FlameTrapUtility : MonoBehaviour {
 
     void DestroyProjectile()
     {
-        Network.Destroy(gameObject);
+        if (!isDestroyed)
+        {
+            isDestroyed = true;
+            Network.Destroy(gameObject);
+        }
     }
 
     void CheckSpellLifetime()

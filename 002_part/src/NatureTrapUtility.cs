@@ -33,6 +33,7 @@ public class NatureTrapUtility : MonoBehaviour {
 	public Color[] outlineColors;
 
 	bool increasingAlpha;
+	bool isDestroyed;
 
 
 	// Use this for initialization
@@ -92,6 +93,9 @@ public class NatureTrapUtility : MonoBehaviour {
         }
 		
         
+        // A copy from another peer gets its team with the owner's state, which may come after Start.
+        teamID = gameObject.GetComponent<_SpellManager>().teamID;
+
         // Both arrays are indexed by teamID - 1. Team IDs must start at 1, with one entry per
         // team.
         outline.renderer.material.color = outlineColors[teamID - 1];
@@ -134,7 +138,7 @@ public class NatureTrapUtility : MonoBehaviour {
 	    	if(i == 0){
 	    		col = Color.green;
 	    	}
-	    	col.a = col.a*toReturn;
+	    	col.a = toReturn;
 	    	renderers[i].renderer.material.color = col;
 	    	
 	    }
@@ -195,7 +199,8 @@ public class NatureTrapUtility : MonoBehaviour {
 
 	void DestroyOnPlayer(Collider other){
 	
-		if(!networkView.isMine){
+		// A trap already set off hurts no second enemy.
+		if(!networkView.isMine || isDestroyed){
 		
 			return;
 		}
@@ -235,7 +240,10 @@ public class NatureTrapUtility : MonoBehaviour {
 	}
 	
 	void DestroyProjectile(){
-		Network.Destroy(gameObject);
+		if(!isDestroyed){
+			isDestroyed = true;
+			Network.Destroy(gameObject);
+		}
 	}
 	
 	void CheckSpellLifetime(){

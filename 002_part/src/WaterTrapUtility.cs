@@ -30,6 +30,7 @@ public class WaterTrapUtility : MonoBehaviour {
 	
 	Vector3 offset;
 	bool increasingAlpha;
+	bool isDestroyed;
 	
 	public GameObject indicatorPlane;
 	public Texture[] indicators;
@@ -95,6 +96,8 @@ public class WaterTrapUtility : MonoBehaviour {
 			fallingToGravity = true;
 			fallSpeed += 10.0f *Time.deltaTime;
 		}
+		// A copy from another peer gets its team with the owner's state, which may come after Start.
+		teamID = gameObject.GetComponent<_SpellManager>().teamID;
 		// teamID must be 1 or more and within outlineColors and indicators. Team 1 uses index 0.
 		outline.renderer.material.color = outlineColors[teamID-1];
 		
@@ -137,7 +140,7 @@ public class WaterTrapUtility : MonoBehaviour {
 					newColor = Color.blue;
 				}
 				
-				newColor.a*=alpha;
+				newColor.a = alpha;
 				renderer.material.color = newColor;
 			Debug.Log(alpha);
 				i++;
@@ -191,8 +194,9 @@ public class WaterTrapUtility : MonoBehaviour {
 			return;
 		}
 		
-		// Only the owning instance applies a hit, so the RPCs are sent once per hit.
-		if (!networkView.isMine){
+		// Only the owning instance applies a hit, so the RPCs are sent once per hit, and a trap
+		// already set off applies no second one.
+		if (!networkView.isMine || isDestroyed){
 			return;
 		}
 		
@@ -217,7 +221,10 @@ public class WaterTrapUtility : MonoBehaviour {
 	
 	void DestroyProjectile() {
 		
-		Network.Destroy(gameObject);
+		if (!isDestroyed) {
+			isDestroyed = true;
+			Network.Destroy(gameObject);
+		}
 	}
 	
 	void CheckSpellLifetime() {
