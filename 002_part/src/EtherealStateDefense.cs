@@ -45,8 +45,8 @@ public class EtherealStateDefense : MonoBehaviour {
 		damageReduction -= 0.02f * rank;
 		maxSize += 0.8f * rank;
 		expandRate += 8 * rank;
-		// Uses the local player's damageModifier from GLOBALS.
-		damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		// Uses the caster's damageModifier.
+		damage *= owner.GetComponent<GameAIScript>().damageModifier;
 	}
 	
 	void Update () {

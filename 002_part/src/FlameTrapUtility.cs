@@ -71,8 +71,8 @@ public class FlameTrapUtility : MonoBehaviour {
         dotDuration *= scale;
         lifetime *= scale;
 
-        initialDamage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
-        damagePerSecond *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+        initialDamage *= owner.GetComponent<GameAIScript>().damageModifier;
+        damagePerSecond *= owner.GetComponent<GameAIScript>().damageModifier;
     }
 
     void Update()

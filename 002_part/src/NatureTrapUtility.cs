@@ -68,9 +68,9 @@ public class NatureTrapUtility : MonoBehaviour {
 		initialDamage = initialDamage*multiplier;
 		damagePerSecond = damagePerSecond*multiplier;
         
-		// The modifier is read from GLOBALS.player, not from owner.
-		initialDamage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
-        damagePerSecond *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		// The modifier is read from the owner that cast the trap.
+		initialDamage *= owner.GetComponent<GameAIScript>().damageModifier;
+        damagePerSecond *= owner.GetComponent<GameAIScript>().damageModifier;
 	}
 	
 	// Update is called once per frame

@@ -79,7 +79,7 @@ public class WaterTrapUtility : MonoBehaviour {
 			movementModifier = 0.4f;
 		}
 		
-		damage *= GLOBALS.player.GetComponent<GameAIScript>().damageModifier;
+		damage *= owner.GetComponent<GameAIScript>().damageModifier;
 	}
 	
 	// Update is called once per frame
@@ -208,10 +208,10 @@ public class WaterTrapUtility : MonoBehaviour {
 			myAI.PerformDamageReaction(damage);
 			otherAI.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;
 			// Buffered RPCs also reach players who join later.
-			other.networkView.RPC("HitPlayer", RPCMode.AllBuffered, damage, myAI.classID, myAI.playerID);
+			other.networkView.RPC("HitPlayer", RPCMode.All, damage, myAI.classID, myAI.playerID);
 			MetricsData.waterTrapHits++;
 			MetricsData.waterTrapDamage+=damage;
-			otherAI.networkView.RPC("AddMoveBuff", RPCMode.AllBuffered, "Geyser", "Player is currently moving slower", slowDuration,  movementModifier, 0, 0, (int)TYPE.BOOLEAN_DEBUFF);
+			otherAI.networkView.RPC("AddMoveBuff", RPCMode.All, "Geyser", "Player is currently moving slower", slowDuration,  movementModifier, 0, 0, (int)TYPE.BOOLEAN_DEBUFF);
 			
 			Network.Instantiate(explosionEffect, transform.position, Quaternion.identity, 0);
 			
