@@ -4,10 +4,10 @@ public class LevelUpAnimation : MonoBehaviour {
 	GameObject target;
 
 	/// <summary>
-	/// Follows the first avatar found by tag, found once at start.
+	/// Follows this instance's own avatar, found once at start.
 	/// </summary>
 	void Start(){
-		target = GameObject.FindWithTag("NetworkAvatar");
+		target = GLOBALS.player;
 	}
 
 	void Update(){
