@@ -276,11 +276,11 @@ public class LobbyScript : MonoBehaviour {
 		float textPosX = 0;
 		float textPosY = 0;
 		
-		float taskPanelX = originalWidth/2;
-		float taskPanelY = originalHeight/4 - 25;
+		float elementPanelX = originalWidth/2;
+		float elementPanelY = originalHeight/4 - 25;
 		
-		float worldPanelX = originalWidth/2;
-		float worldPanelY = originalHeight/3;
+		float spellPanelX = originalWidth/2;
+		float spellPanelY = originalHeight/3;
 		
 		StartGameData gameData = gameObject.GetComponent<StartGameData>();
 
@@ -357,7 +357,7 @@ public class LobbyScript : MonoBehaviour {
 		} else {
 			teamStyle = buttonStyle;
 		}
-		if (GUI.Button (new Rect(taskPanelX - 2.6f * iconSize, 70, 204, 73), new GUIContent("Team 1", string.Empty), teamStyle)) {
+		if (GUI.Button (new Rect(elementPanelX - 2.6f * iconSize, 70, 204, 73), new GUIContent("Team 1", string.Empty), teamStyle)) {
 			gameData.teamID = 1;
 			ClientUpdateData();
 		}
@@ -367,7 +367,7 @@ public class LobbyScript : MonoBehaviour {
 		} else {
 			teamStyle = buttonStyle;
 		}
-		if (GUI.Button (new Rect(taskPanelX + 0.25f * iconSize, 70, 204, 73), new GUIContent("Team 2", string.Empty), teamStyle)) {
+		if (GUI.Button (new Rect(elementPanelX + 0.25f * iconSize, 70, 204, 73), new GUIContent("Team 2", string.Empty), teamStyle)) {
 			gameData.teamID = 2;
 			ClientUpdateData();
 		}
@@ -385,7 +385,7 @@ public class LobbyScript : MonoBehaviour {
 			Rect elementRect = new Rect();
 			
 			if (gameData.element == classNames[i]) {
-				elementRect = new Rect(taskPanelX - 1.5f * iconSize + i * iconSize, taskPanelY, iconSize, iconSize);
+				elementRect = new Rect(elementPanelX - 1.5f * iconSize + i * iconSize, elementPanelY, iconSize, iconSize);
 				elementRect.width += 20;
 				elementRect.height += 20;
 				
@@ -393,7 +393,7 @@ public class LobbyScript : MonoBehaviour {
 				elementRect.y -= 10;
 				
 			} else {
-				elementRect = new Rect(taskPanelX - 1.5f * iconSize + i * iconSize, taskPanelY, iconSize, iconSize);
+				elementRect = new Rect(elementPanelX - 1.5f * iconSize + i * iconSize, elementPanelY, iconSize, iconSize);
 			}
 			
 			if (GUI.Button(elementRect, classContent[i], tempButtonStyle)) {
@@ -410,12 +410,12 @@ public class LobbyScript : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < 3; i++) {
-			GUI.DrawTexture (new Rect(worldPanelX - 1.875f * iconSize + iconSize * i * 1.25f + 5 - 5 - 12, worldPanelY + 8, 100, 220), spellBackground[i]);
+			GUI.DrawTexture (new Rect(spellPanelX - 1.875f * iconSize + iconSize * i * 1.25f + 5 - 5 - 12, spellPanelY + 8, 100, 220), spellBackground[i]);
 			
 			Rect spellRect1 = new Rect();
 			
 			if (gameData.chosenSpells[i] == GetElementID() * 6 + i * 2) {
-				spellRect1 = new Rect(worldPanelX - 1.875f * iconSize + i * 1.25f * iconSize, worldPanelY + 60, iconSize - 16, iconSize - 16);
+				spellRect1 = new Rect(spellPanelX - 1.875f * iconSize + i * 1.25f * iconSize, spellPanelY + 60, iconSize - 16, iconSize - 16);
 				spellRect1.width += 30;
 				spellRect1.height += 30;
 				
@@ -423,7 +423,7 @@ public class LobbyScript : MonoBehaviour {
 				spellRect1.y -= 15;
 				
 			} else {
-				spellRect1 = new Rect(worldPanelX - 1.875f * iconSize + i * 1.25f * iconSize, worldPanelY + 60, iconSize - 16, iconSize - 16);
+				spellRect1 = new Rect(spellPanelX - 1.875f * iconSize + i * 1.25f * iconSize, spellPanelY + 60, iconSize - 16, iconSize - 16);
 			}
 			
 			if (GUI.Button(spellRect1, spellContent[GetElementID() * 6 + i * 2], spellStyle)) {
@@ -433,7 +433,7 @@ public class LobbyScript : MonoBehaviour {
 			Rect spellRect2 = new Rect();
 			
 			if (gameData.chosenSpells[i] == GetElementID() * 6 + i * 2 + 1) {
-				spellRect2 = new Rect(worldPanelX - 1.875f * iconSize + i * 1.25f * iconSize, worldPanelY + iconSize - 8 + 60, iconSize - 16, iconSize - 16);
+				spellRect2 = new Rect(spellPanelX - 1.875f * iconSize + i * 1.25f * iconSize, spellPanelY + iconSize - 8 + 60, iconSize - 16, iconSize - 16);
 				spellRect2.width += 30;
 				spellRect2.height += 30;
 				
@@ -441,7 +441,7 @@ public class LobbyScript : MonoBehaviour {
 				spellRect2.y -= 15;
 				
 			} else {
-				spellRect2 = new Rect(worldPanelX - 1.875f * iconSize + i * 1.25f * iconSize, worldPanelY + iconSize - 8 + 60, iconSize - 16, iconSize - 16);
+				spellRect2 = new Rect(spellPanelX - 1.875f * iconSize + i * 1.25f * iconSize, spellPanelY + iconSize - 8 + 60, iconSize - 16, iconSize - 16);
 			}
 			
 			if (GUI.Button(spellRect2, spellContent[GetElementID() * 6 + i * 2 + 1], spellStyle)) {
@@ -482,10 +482,8 @@ public class LobbyScript : MonoBehaviour {
 				int classID = Random.Range(0, 3);
 			
 				int teamID = 1;
-				
-				bool isReadyLocalVariable = true;
 			
-				InformHost(name, id, teamID, classID, isReadyLocalVariable);
+				InformHost(name, id, teamID, classID, true);
 			}
 		}
 		
@@ -522,9 +520,7 @@ public class LobbyScript : MonoBehaviour {
 			
 				int teamID = 2;
 			
-				bool isReadyLocalVariable = true;
-			
-				InformHost(name, id, teamID, classID, isReadyLocalVariable);
+				InformHost(name, id, teamID, classID, true);
 			}
 		}
 		
