@@ -63,14 +63,14 @@ public class NetworkLevelLoad : MonoBehaviour
 						if (gameBeginning)
 								GUI.enabled = false;
 						
-						LobbyScript scrip = ((LobbyScript)GameObject.FindGameObjectWithTag ("Server").GetComponent (typeof(LobbyScript)));
+						LobbyScript lobby = ((LobbyScript)GameObject.FindGameObjectWithTag ("Server").GetComponent (typeof(LobbyScript)));
 						// Greyed out until every lobby player is ready; pressed hides it after one
 						// click.
-						if (!scrip.allReady)
+						if (!lobby.allReady)
 								GUI.enabled = false;
 						if (!pressed)
 								if (GUI.Button (new Rect (this.originalWidth / 2 - 150, this.originalHeight - 290, 300, 100), "Start Game", buttonStyle)) {
-										((LobbyScript)GameObject.FindGameObjectWithTag ("Server").GetComponent (typeof(LobbyScript))).GameStarting ();
+										lobby.GameStarting ();
 
 										this.gameCountdownStarted = true;
 										this.gameBeginning = true;
@@ -91,14 +91,14 @@ public class NetworkLevelLoad : MonoBehaviour
 				// Drops old buffered RPCs so late joiners replay only the new LoadLevel.
 				Network.RemoveRPCsInGroup (0);
 				Network.RemoveRPCsInGroup (1);
-				LevelSelect scrip = (LevelSelect)gameObject.GetComponent (typeof(LevelSelect));
+				LevelSelect levelSelect = (LevelSelect)gameObject.GetComponent (typeof(LevelSelect));
 				GameObject serverData = GameObject.FindGameObjectWithTag ("Server");
 				StartGameData data = (StartGameData)serverData.GetComponent (typeof(StartGameData));
-				data.levelToLoad = scrip.levelToLoad;
+				data.levelToLoad = levelSelect.levelToLoad;
                
                 // A fresh prefix makes clients discard messages still tagged for the previous
                 // level.
-                this.networkView.RPC("LoadLevel", RPCMode.AllBuffered, new object[]{scrip.levelToLoad, this.lastLevelPrefix + 1});
+                this.networkView.RPC("LoadLevel", RPCMode.AllBuffered, new object[]{levelSelect.levelToLoad, this.lastLevelPrefix + 1});
 		}
 		 
 		[RPC]
@@ -124,9 +124,8 @@ public class NetworkLevelLoad : MonoBehaviour
 				Network.SetSendingEnabled (0, true);
 				Transform[] allObjects = (Transform[])UnityEngine.Object.FindObjectsOfType (typeof(Transform));
 				int i = 0;
-				i = 0;
 				while (i < allObjects.Length) {
-						((allObjects[i]) as Transform).SendMessage ("OnNetworkLoadedLevel", null, SendMessageOptions.DontRequireReceiver);
+						allObjects[i].SendMessage ("OnNetworkLoadedLevel", null, SendMessageOptions.DontRequireReceiver);
 						i++;
 				}
 				this.gameStarted = true;

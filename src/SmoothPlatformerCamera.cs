@@ -24,9 +24,8 @@ public class SmoothPlatformerCamera : MonoBehaviour {
 	}
 
 	public virtual void Update () {
-		bool returnStatement = true;
 		Vector3 targetPos = new Vector3();
-		if (locked == returnStatement) {
+		if (locked) {
 			// The avatar may spawn after the camera; this instance's own avatar is cached.
 			if (GLOBALS.player != null) {
 				if (target == null) {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 [System.Serializable]
 public class offscreenIndicator :  MonoBehaviour {
 	public GameObject indGUI;
-	public List<GameObject> planetArr;
+	public List<GameObject> avatarArr;
 	public List<GameObject> indArr;
 	public Vector3 startScale;
 	public float dist = 10;
@@ -31,22 +31,22 @@ public IEnumerator Start ()
 	// The 5 second wait gives networked avatars time to spawn before they are gathered by tag.
 	yield return new WaitForSeconds (5);
 	StartCoroutine(InitializeWait(1.5f));
-	GameObject[] planets = GameObject.FindGameObjectsWithTag("NetworkAvatar");
-	planetArr = new List<GameObject>();
-	for (int x = 0; x < planets.Length; x++)
+	GameObject[] avatars = GameObject.FindGameObjectsWithTag("NetworkAvatar");
+	avatarArr = new List<GameObject>();
+	for (int x = 0; x < avatars.Length; x++)
 	{
 		
 		//Only add avatars close to the player
-		if (Vector3.Distance(GLOBALS.player.transform.position, planets[x].transform.position) < 20)
+		if (Vector3.Distance(GLOBALS.player.transform.position, avatars[x].transform.position) < 20)
 		{
-		   	planetArr.Add(planets[x]);
+		   	avatarArr.Add(avatars[x]);
 		}
     }
     
     //Create GUI
 	indArr = new List<GameObject>();
  	GameObject newArrow;
- 	for (int n = 0; n < planetArr.Count; n++) {
+ 	for (int n = 0; n < avatarArr.Count; n++) {
  		Vector3 pos = new Vector3(0, 0, 50);
 		newArrow = Instantiate (indGUI, pos, Quaternion.identity) as GameObject;
  		newArrow.name = "indicator" + n;
@@ -72,14 +72,14 @@ public IEnumerator Start ()
 		transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, 0);
 		float cameraX = Camera.main.transform.position.x;
 		Vector3 horizontal = new Vector3 (cameraX, Camera.main.transform.position.y, 0);
-			for(int i = 0; i < planetArr.Count; i++)
+			for(int i = 0; i < avatarArr.Count; i++)
 			{
 				// An avatar that has left the match (destroyed) gets no arrow.
-				if(planetArr[i] == null) {
+				if(avatarArr[i] == null) {
 					indArr[i].guiTexture.enabled = false;
 					continue;
 				}
-				Vector3 point = Camera.main.WorldToScreenPoint(planetArr[i].transform.position);
+				Vector3 point = Camera.main.WorldToScreenPoint(avatarArr[i].transform.position);
 				if(point.x > cX || point.x < 0 || point.y > cY || point.y < 0) {
 					RaycastHit hit;
 					// This mask hits only layer 8, so the arrow goes where the line to the avatar
@@ -87,14 +87,14 @@ public IEnumerator Start ()
 					int i_layer = 1 << 8;
 			    	
 		    		//If z is greater than 5, do not place arrow
-		    		if(planetArr[i].transform.position.z > 5)
+		    		if(avatarArr[i].transform.position.z > 5)
 		    		{
 		    			indArr[i].guiTexture.enabled = false;
 		    		} else {
 	 					indArr[i].guiTexture.enabled = true;
 		    		}
 					
-					if (Physics.Linecast(horizontal, planetArr[i].transform.position, out hit, i_layer))
+					if (Physics.Linecast(horizontal, avatarArr[i].transform.position, out hit, i_layer))
 					{
 						Vector3 relativePosition = Camera.main.WorldToScreenPoint(hit.point);
 						GUITexture localArrow = indArr[i].GetComponent<GUITexture>();

@@ -299,7 +299,7 @@ public class AvatarJobsTests
 		// the ally off screen to the right gets an arrow at the edge; when it leaves, its arrow goes
 		offscreenIndicator arrows = One<offscreenIndicator>();
 		Play.Run(7f);
-		int n = arrows.planetArr.IndexOf(ally.gameObject);
+		int n = arrows.avatarArr.IndexOf(ally.gameObject);
 		ally.transform.position = me.transform.position + new Vector3(40, 0, 0);
 		Play.Run(0.1f);
 		Assert.True(arrows.indArr[n].guiTexture.enabled);
