@@ -211,7 +211,7 @@ public class WaterTrapUtility : MonoBehaviour {
 			other.networkView.RPC("HitPlayer", RPCMode.All, damage, myAI.classID, myAI.playerID);
 			MetricsData.waterTrapHits++;
 			MetricsData.waterTrapDamage+=damage;
-			otherAI.networkView.RPC("AddMoveBuff", RPCMode.All, "Geyser", "Player is currently moving slower", slowDuration,  movementModifier, 0, 0, (int)TYPE.BOOLEAN_DEBUFF);
+			otherAI.networkView.RPC("AddMoveBuff", RPCMode.All, "Geyser", "Player is currently moving slower", slowDuration,  movementModifier, 0, 0, (int)GameTextureIndex.BOOLEAN_DEBUFF);
 			
 			Network.Instantiate(explosionEffect, transform.position, Quaternion.identity, 0);
 			

@@ -29,7 +29,7 @@ public class WoodenFormDefense : MonoBehaviour {
 		
 		ScaleAttributes();
 		
-		buff = new DamageShieldBuff("Wooden Form", "Player is protected by a shield of wood.", duration, damageTakenModifier,true, 0, GLOBALS.gameTextures[(int)MATERIALPATH.WOODSHIELD]);
+		buff = new DamageShieldBuff("Wooden Form", "Player is protected by a shield of wood.", duration, damageTakenModifier,true, 0, GLOBALS.gameTextures[(int)GameTextureIndex.WOODSHIELD]);
 		ownerAI.activeShieldBuffs.Add(buff);
 	}
 	

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 // Indices into GLOBALS.gameTextures
-public enum TYPE {
+public enum GameTextureIndex {
+	WOODSHIELD = 10,
 	BOOLEAN_DEBUFF = 13
 }

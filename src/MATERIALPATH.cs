@@ -1,6 +1,0 @@
-using UnityEngine;
-
-// Indices into GLOBALS.gameTextures
-public enum MATERIALPATH {
-	WOODSHIELD = 10
-}
