@@ -57,7 +57,7 @@ public class BotAttack : MonoBehaviour{
 		// multiplied by 1.03^3, about 1.093.
 		damage += (spellRank - 1) * (0.04f);
 		
-		float scale = Mathf.Pow(1.03f, (float)spellRank);
+		float scale = Mathf.Pow(1.03f, spellRank);
 		
 		damage *= scale;
 		range *= scale;

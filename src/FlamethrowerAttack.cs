@@ -178,7 +178,7 @@ public class FlamethrowerAttack : MonoBehaviour {
 		Vector3 spellPosition = gameObject.transform.position;
 
         // Calculate in which we are shooting the bullet.
-        Vector3 v3MousePos = new Vector3((float) Input.mousePosition.x, (float)Input.mousePosition.y, Camera.main.transform.position.z * -1);
+        Vector3 v3MousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.transform.position.z * -1);
         Vector3 v3Dest = Camera.main.ScreenToWorldPoint(v3MousePos);
         v3Dest.z = 0;
 

@@ -38,23 +38,23 @@ public class HealthBarPos : MonoBehaviour
 				// itself.
 				if (target.transform.Find("Model") == null)
 				{
-					characterScript = (GameAIScript)target.GetComponent<GameAIScript>();
+					characterScript = target.GetComponent<GameAIScript>();
 				} else {
-					characterScript = (GameAIScript)target.transform.Find("Model").GetComponent<GameAIScript>();
+					characterScript = target.transform.Find("Model").GetComponent<GameAIScript>();
 				}
 	
 				float texWidth = 0;
 				if(barType == BAR_TYPE.Health)
 				{
 					//100% health ~ 100% width  (W_target /H_target) * H_health)
-					texWidth = baseWidth * ((float)characterScript.currentHealth / (float)characterScript.maxHealth);
+					texWidth = baseWidth * (characterScript.currentHealth / characterScript.maxHealth);
 					float colorPercentage = characterScript.currentHealth / characterScript.maxHealth;
 					// Red starts at 0.1 when health is full and rises to 1.1 as health drops.
 					this.guiTexture.color = new Color(1.1f - colorPercentage, colorPercentage, 0, 1.0f);
 				}
 				else if(barType == BAR_TYPE.Mana)
 				{
-					texWidth = baseWidth * ((float)characterScript.currentMana / (float)characterScript.maxMana);
+					texWidth = baseWidth * (characterScript.currentMana / characterScript.maxMana);
 				}
 				
 				Rect insetSetting = this.guiTexture.pixelInset;

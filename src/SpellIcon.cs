@@ -7,8 +7,8 @@ public class SpellIcon : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		StartGameData gameData = (StartGameData)GameObject.FindWithTag("Server").GetComponent<StartGameData>();
-		SpellLibrary sl = (SpellLibrary)GameObject.FindWithTag("SpellLibrary").GetComponent<SpellLibrary>();
+		StartGameData gameData = GameObject.FindWithTag("Server").GetComponent<StartGameData>();
+		SpellLibrary sl = GameObject.FindWithTag("SpellLibrary").GetComponent<SpellLibrary>();
 		
 		// An index past the chosen spells shows the element's auto-attack icon instead.
 		if (iconToSearch >= gameData.chosenSpells.Length)

@@ -71,7 +71,7 @@ public class WaterShotgunGeneric : MonoBehaviour {
 		// One extra shell per rank above 1, added before charge scaling so charge also scales the
 		// rank bonus.
 		numberOfShells += (rank - 1)*1;
-		damage += (float)(rank * .8f) /5.0f;
+		damage += (rank * .8f) /5.0f;
 		speed *= Mathf.Pow(1.03f, rank);
 		lifetime *= Mathf.Pow(1.03f, rank);
 		damage *= gameObject.GetComponent<_SpellManager>().owner.GetComponent<GameAIScript>().damageModifier;
