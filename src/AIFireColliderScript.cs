@@ -15,7 +15,6 @@ public class AIFireColliderScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		return;
 	}
 	
 	// Update is called once per frame

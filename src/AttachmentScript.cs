@@ -11,7 +11,6 @@ public class AttachmentScript: MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// target must be assigned. The position is copied every frame with no offset.
-		Vector3 v = target.position;
-		transform.position = v;
+		transform.position = target.position;
 	}
 }

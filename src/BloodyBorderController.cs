@@ -20,8 +20,7 @@ public class BloodyBorderController : MonoBehaviour
 
         if (currentAlpha < 0.0f)
             currentAlpha = 0.0f;
-        Color c = new Color();
-        c = guiTexture.color;
+        Color c = guiTexture.color;
 	    c.a = currentAlpha;
         guiTexture.color = c;
 	}

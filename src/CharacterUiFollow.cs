@@ -52,7 +52,7 @@ public class CharacterUiFollow : MonoBehaviour {
         }
         transform.position = pos;
         // Hidden while the target's world z is above 50.
-        if ((target.transform.position.z > 50))
+        if (target.transform.position.z > 50)
         {
             if (guiText != null)
                 guiText.enabled = false;

@@ -34,7 +34,7 @@ public class FlameShieldDefense : MonoBehaviour {
 	
 	void ScaleAttributes(){
 		int rank = gameObject.GetComponent<_SpellManager>().spellRank;
-		GameAIScript ownerAI = GLOBALS.player.GetComponent<GameAIScript>();;
+		GameAIScript ownerAI = GLOBALS.player.GetComponent<GameAIScript>();
 		//Adds .3 seconds per each spell rank, and sets the mana gained to half of the mana pool
 		duration += 0.3f * (rank - 1);
 		// The mana total is half the local player's maxMana from GLOBALS. Rank adds 0.3 s per rank

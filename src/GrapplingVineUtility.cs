@@ -90,8 +90,7 @@ public class GrapplingVineUtility : MonoBehaviour {
                 // vine stretches.
                 transform.position = owner.transform.position + movementVector * currentLength / 2;
 
-                Vector3 lookAt = new Vector3();
-                lookAt = transform.position + movementVector;
+                Vector3 lookAt = transform.position + movementVector;
 
                 transform.LookAt(lookAt);
 
@@ -122,8 +121,7 @@ public class GrapplingVineUtility : MonoBehaviour {
                 transform.position = pos;
 
                 // Update rotation.
-                Vector3 lookAt = new Vector3();
-                lookAt = transform.position + movementVector;
+                Vector3 lookAt = transform.position + movementVector;
 
                 transform.LookAt(lookAt);
 

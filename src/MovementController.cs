@@ -195,7 +195,6 @@ public class MovementController : MonoBehaviour {
 
 		randomTurnAroundTime = Random.Range(1, 20);
 		randomJumpTime = Random.Range(1, 20);
-		GameAIScript charge = gameObject.GetComponent<GameAIScript>();
 	}
 
 	void ApplyGravity(CharacterController c){

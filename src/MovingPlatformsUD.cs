@@ -60,7 +60,7 @@ public class MovingPlatformsUD : MonoBehaviour{
 	void GoTheOtherWay(){//When platform has moved the max amount this will reverse the sign of its speed.
 		
 		//This is how to turn the platform around (fairly smoothly).
-		while(decelerationCount >= 00){
+		while(decelerationCount >= 0){
 			platformSpeed /= 4;
 			MovePlatform();
 			decelerationCount--; 
