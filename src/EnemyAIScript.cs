@@ -49,9 +49,9 @@ public class EnemyAIScript : MonoBehaviour {
 			timeSinceAttack = 0;
 			//We've hit the max, fire at target.
 			GameObject firedObject = (GameObject) Instantiate(aiAttack, transform.position, Quaternion.identity);
-			Vector3 curPosition = currentTarget.transform.position;
-			Vector3 tgtPosition = gameObject.transform.position;
-			Vector3 movementVector = curPosition - tgtPosition;
+			Vector3 tgtPosition = currentTarget.transform.position;
+			Vector3 curPosition = gameObject.transform.position;
+			Vector3 movementVector = tgtPosition - curPosition;
 			movementVector.Normalize();
 			FireballScript scriptRef = (FireballScript) firedObject.GetComponent("FireballScript");
 			scriptRef.movementVector = movementVector;

@@ -25,12 +25,12 @@ public class ExperienceBarMask : MonoBehaviour
 		
 		Rect newSettings = guiTexture.pixelInset;
 		//assuming the object size is 113 pix (this is the same one as the actual experience bar)
-		float TODO_PlayerExperience = GLOBALS.player.GetComponent<GameAIScript>().playerExperience;
-		float TODO_PlayerTotalExperience = GLOBALS.player.GetComponent<GameAIScript>().playerRequiredExperience;
+		float playerExperience = GLOBALS.player.GetComponent<GameAIScript>().playerExperience;
+		float playerTotalExperience = GLOBALS.player.GetComponent<GameAIScript>().playerRequiredExperience;
 		
 		// The mask covers the missing fraction plus a 0.03 margin, capped at full height; at 50 of
 		// 100 experience it covers 0.53 of maxHeight.
-		float percentage = 1.0f - (TODO_PlayerExperience / TODO_PlayerTotalExperience);
+		float percentage = 1.0f - (playerExperience / playerTotalExperience);
 		if(percentage < 0.97f) {
 			percentage += 0.03f;
 		} else {

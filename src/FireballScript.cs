@@ -59,8 +59,8 @@ public class FireballScript : MonoBehaviour {
 			GameAIScript otherhealth = (GameAIScript) other.GetComponent("GameAIScript");
 			otherhealth.currentHealth--;
 			if(otherhealth.currentHealth <= 0 && otherhealth.currentHealth > -1){
-				GameAIScript playerExperience = (GameAIScript) owner.GetComponent("GameAIScript");
-				playerExperience.playerExperience += otherhealth.BASE_EXPERIENCE;
+				GameAIScript ownerScript = (GameAIScript) owner.GetComponent("GameAIScript");
+				ownerScript.playerExperience += otherhealth.BASE_EXPERIENCE;
 			}
 			DestroyProjectile();
 		}

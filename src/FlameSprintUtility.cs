@@ -99,10 +99,10 @@ public class FlameSprintUtility : MonoBehaviour {
 		// Shown as modifier × 100 − 100, so 1.3 displays 30%.
 		string displayedMovementBonus = Mathf.RoundToInt(((movementModifier + 0.03f * (rank -1)) * 100) - 100).ToString() +  
 			"%.";
-		string displayedDamageInflictedPerSecond = (duration + 0.5f * (rank - 1)).ToString() + " seconds.";
+		string displayedDuration = (duration + 0.5f * (rank - 1)).ToString() + " seconds.";
 		desc += "\n";
 		desc += "\nMovement Speed Bonus: " + displayedMovementBonus;
-		desc += "\nDuration: " + displayedDamageInflictedPerSecond;
+		desc += "\nDuration: " + displayedDuration;
 		return desc;
 	}
 }

@@ -204,14 +204,14 @@ public class FlamethrowerAttack : MonoBehaviour {
 
         // Per-second values are per-cast amounts divided by cooldown, e.g. 1.131 damage with a 0.1
         // cooldown shows as 11.
-        string dMinorSpell = ((int)(dDamage / spm.cooldown)).ToString();
+        string dDamagePerSecond = ((int)(dDamage / spm.cooldown)).ToString();
         string dManaCost = ((int)(spm.manaCost / spm.cooldown)).ToString();
 
         string m_strDesc = "Flamethrower\n\nFires a continuous beam of flames at the target location, dealing heavy damage in a cone.";
 
         m_strDesc += "\n";
 
-        m_strDesc += "\nDamage Per Second: " + dMinorSpell;
+        m_strDesc += "\nDamage Per Second: " + dDamagePerSecond;
         m_strDesc += "\nMana Per Second: " + dManaCost;
 
         return m_strDesc;

@@ -673,16 +673,16 @@ public class GameAIScript : MonoBehaviour
 		float newMod = Mathf.Pow(mod,currentStacks);
 		if(currentStacks == 0)
 			newMod = mod;
-		bool buffName = false;
+		bool isBeneficial = false;
 		if(isBuff == 0)
 		{
-			buffName = false;
+			isBeneficial = false;
 		}
 		else 
 		{
-			buffName = true;
+			isBeneficial = true;
 		}
-		MovementBuff someBuff = new MovementBuff(name,desc,dur,newMod,buffName,currentStacks,GLOBALS.gameTextures[texture]);
+		MovementBuff someBuff = new MovementBuff(name,desc,dur,newMod,isBeneficial,currentStacks,GLOBALS.gameTextures[texture]);
 		activeMovementBuffs.Add(someBuff);
 	}
 	
@@ -700,16 +700,16 @@ public class GameAIScript : MonoBehaviour
 		if(currentStacks == 0)
 			newMod = mod;
 		RemoveDotsWithName(name); // we remove the old versions of the buff
-		bool buffName = false;
+		bool isBeneficial = false;
 		if(isBuff == 0)
 		{
-			buffName = false;
+			isBeneficial = false;
 		}
 		else 
 		{
-			buffName = true;
+			isBeneficial = true;
 		}
-		DoTLogic someBuff = new DoTLogic(name,desc,dur,dType,damagerId,newMod,buffName,currentStacks,GLOBALS.gameTextures[texture]);
+		DoTLogic someBuff = new DoTLogic(name,desc,dur,dType,damagerId,newMod,isBeneficial,currentStacks,GLOBALS.gameTextures[texture]);
 		activeDots.Add(someBuff);
 	}
 	

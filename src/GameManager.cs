@@ -85,14 +85,14 @@ public class GameManager : MonoBehaviour {
 						// Only locally owned avatars are changed; each client applies the boost to
 						// its own.
 						if(listAvatars[i].networkView.isMine){
-							GameAIScript charge = listAvatars[i].GetComponent<GameAIScript>();
+							GameAIScript avatarAI = listAvatars[i].GetComponent<GameAIScript>();
 
 							// Halving both keeps the health ratio, e.g. 80/100 becomes 40/50.
-							charge.currentHealth *= 0.5f;
-							charge.maxHealth *= 0.5f;
+							avatarAI.currentHealth *= 0.5f;
+							avatarAI.maxHealth *= 0.5f;
 
-							charge.activeDamageBuffs.Add(new DamageBuff("Chaos Mode Strength","Damage increased by 100% for the last five kills of the round.",100000,2.0f,true,0,GLOBALS.gameTextures[7]));
-							charge.activeMovementBuffs.Add(new MovementBuff("Chaos Mode Speed","Speed increased by 25% for the last five kills of the round.",100000,1.25f,true,0,GLOBALS.gameTextures[1]));
+							avatarAI.activeDamageBuffs.Add(new DamageBuff("Chaos Mode Strength","Damage increased by 100% for the last five kills of the round.",100000,2.0f,true,0,GLOBALS.gameTextures[7]));
+							avatarAI.activeMovementBuffs.Add(new MovementBuff("Chaos Mode Speed","Speed increased by 25% for the last five kills of the round.",100000,1.25f,true,0,GLOBALS.gameTextures[1]));
 						}
 
 

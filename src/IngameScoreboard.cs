@@ -37,7 +37,7 @@ public class IngameScoreboard : MonoBehaviour {
 			int deaths = stats.deaths;
 			int statpoints = stats.statPoints;
 			
-			string klda = kills.ToString() +" / " + deaths.ToString() + " / "+ assists.ToString();
+			string kda = kills.ToString() +" / " + deaths.ToString() + " / "+ assists.ToString();
 			
 			int timeToRespawn = (int)stats.currentRespawnTime;
 			GUI.depth = 0;
@@ -49,7 +49,7 @@ public class IngameScoreboard : MonoBehaviour {
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+50, Screen.height/2-200+offset.y+(40*red), 150, 30), name, style);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+220, Screen.height/2-200+offset.y+(40*red), 30, 30), level.ToString(), style);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+325, Screen.height/2-200+offset.y+(40*red), 30, 30), statpoints.ToString(), style);
-				GUI.Label(new Rect(Screen.width/2-300+offset.x+430, Screen.height/2-200+offset.y+(40*red), 80, 30), klda, style);
+				GUI.Label(new Rect(Screen.width/2-300+offset.x+430, Screen.height/2-200+offset.y+(40*red), 80, 30), kda, style);
 				if (stats.isDead) {
 					if (timeToRespawn >= 0) {
 						// The respawn time is cut to whole seconds and shown only when it is not
@@ -65,7 +65,7 @@ public class IngameScoreboard : MonoBehaviour {
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+50, Screen.height/2-200+(offset.y+40*blue) + 190, 150, 30), name, style);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+220, Screen.height/2-200+(offset.y+40*blue) + 190, 30, 30), level.ToString(), style);
 				GUI.Label(new Rect(Screen.width/2-300+offset.x+325, Screen.height/2-200+(offset.y+40*blue) + 190, 30, 30), statpoints.ToString(), style);
-				GUI.Label(new Rect(Screen.width/2-300+offset.x+430, Screen.height/2-200+(offset.y+40*blue) + 190, 80, 30), klda, style);
+				GUI.Label(new Rect(Screen.width/2-300+offset.x+430, Screen.height/2-200+(offset.y+40*blue) + 190, 80, 30), kda, style);
 				if (stats.isDead) {
 					if (timeToRespawn >= 0) {
 						GUI.Label(new Rect(Screen.width/2-300+25, Screen.height/2-200+(offset.y+40*blue) + 190, 150, 30), timeToRespawn.ToString(), style);

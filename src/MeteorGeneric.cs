@@ -43,7 +43,7 @@ public class MeteorGeneric : MonoBehaviour {
 		
 		// Bots use a fixed charge fraction of 0.5. Players read their fraction from the charger,
 		// and charging is stopped here.
-		float calculatePrediction = 0.5f;
+		float chargeModifier = 0.5f;
 		
 		if (!gameObject.GetComponent<_SpellManager>().owner.GetComponent<GameAIScript>().isBot) { 
 			
@@ -51,14 +51,14 @@ public class MeteorGeneric : MonoBehaviour {
 			
 			charger.isCharging = false;
 			
-			calculatePrediction = charger.currentChargeTime / charger.maxChargeTime;
+			chargeModifier = charger.currentChargeTime / charger.maxChargeTime;
 			
 		}
 		
 		// For a charge fraction c from 0 to 1, the area is multiplied by 50–100% and damage by
 		// 50–75%. At c = 0.5 these are 75% and 62.5%. maxChargeTime must be non-zero.
-		aoeRange*= ((1+calculatePrediction) / 2);
-		damage *= ((2+calculatePrediction) / 4);
+		aoeRange*= ((1+chargeModifier) / 2);
+		damage *= ((2+chargeModifier) / 4);
 		
 	}
 	

@@ -119,14 +119,14 @@ public class NatureTrapUtility : MonoBehaviour {
 	
 	void ModifyAlpha(){
 		//handle the transparency for traps the player is not on the team of
-		float toReturn = 1;
+		float alpha = 1;
 		if(teamID != GLOBALS.player.GetComponent<GameAIScript>().teamID){
 		
 			// Distance is capped at 25. At 10 units the factor is (1 - 10/25) * 0.75 = 0.45. At 25
 			// or more it is 0, so distant enemy traps vanish.
 			float distance = Vector3.Distance(GLOBALS.player.transform.position, transform.position);
 			distance = Mathf.Min(distance, 25);
-	    	toReturn = (1 - distance/25)*.75f;
+	    	alpha = (1 - distance/25)*.75f;
 		}
 		
 		//apply the alpha to children direct mesh renderers
@@ -138,7 +138,7 @@ public class NatureTrapUtility : MonoBehaviour {
 	    	if(i == 0){
 	    		col = Color.green;
 	    	}
-	    	col.a = toReturn;
+	    	col.a = alpha;
 	    	renderers[i].renderer.material.color = col;
 	    	
 	    }
@@ -148,12 +148,12 @@ public class NatureTrapUtility : MonoBehaviour {
 	    Color[] animation = p.colorAnimation;
 	    
 	    // The particle animator needs at least five color keys. Each alpha is a base value out of
-	    // 255 scaled by toReturn.
-	    animation[0].a = toReturn*0/255;
-	    animation[1].a = toReturn*113/255;
-	    animation[2].a = toReturn*140/255;
-	    animation[3].a = toReturn*152/255;
-	    animation[4].a = toReturn*0/255;
+	    // 255 scaled by alpha.
+	    animation[0].a = alpha*0/255;
+	    animation[1].a = alpha*113/255;
+	    animation[2].a = alpha*140/255;
+	    animation[3].a = alpha*152/255;
+	    animation[4].a = alpha*0/255;
 	    p.colorAnimation = animation;
 	    
 	}

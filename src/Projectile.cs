@@ -63,8 +63,8 @@ public class Projectile : MonoBehaviour {
 				// Paid once, by the hit that takes health to zero or below. The model goes before
 				// experience is paid. The owner needs a GameAIScript.
 				Destroy(otherhealth.completeModel);
-				GameAIScript playerExperience = (GameAIScript) owner.GetComponent("GameAIScript");
-				playerExperience.playerExperience += otherhealth.BASE_EXPERIENCE;
+				GameAIScript ownerScript = (GameAIScript) owner.GetComponent("GameAIScript");
+				ownerScript.playerExperience += otherhealth.BASE_EXPERIENCE;
 			}
 			DestroyProjectile();
 		}

@@ -35,7 +35,7 @@ public class RehydrationDefense : MonoBehaviour {
 		teamID = gameObject.GetComponent<_SpellManager>().teamID;
 		
 		//set the position of this spell above the owner when cast
-		MoveToMouse();
+		MoveAboveOwner();
 	}
 	
 	void ScaleAttributes(){
@@ -100,7 +100,7 @@ public class RehydrationDefense : MonoBehaviour {
 		}
 	}
 	
-	void MoveToMouse(){
+	void MoveAboveOwner(){
 		
 		if(networkView.isMine){
 			

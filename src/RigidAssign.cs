@@ -21,14 +21,14 @@ public class RigidAssign : MonoBehaviour
 
         if (networkView.isMine)
         {
-            NetworkProjectile ab = (NetworkProjectile)gameObject.GetComponent("NetworkProjectile");
-            ab.enabled = false;
+            NetworkProjectile remoteScript = (NetworkProjectile)gameObject.GetComponent("NetworkProjectile");
+            remoteScript.enabled = false;
         }
         else
         {
             name = name + "Remote";
-            NetworkProjectile ab = (NetworkProjectile)gameObject.GetComponent("NetworkProjectile");
-            ab.enabled = true;
+            NetworkProjectile remoteScript = (NetworkProjectile)gameObject.GetComponent("NetworkProjectile");
+            remoteScript.enabled = true;
         }
     }
 }

@@ -78,19 +78,19 @@ public class StatAllocator : MonoBehaviour {
 		playerAlive = false;
 		delayTimer = 0;
 		
-		bool firstTime = false;
+		bool pointsLocked = false;
 		
-		// firstTime becomes true if any applied stat is not 1. The tutorial therefore shows only
+		// pointsLocked becomes true if any applied stat is not 1. The tutorial therefore shows only
 		// while every applied stat is still 1, that is before any point has been locked in.
 		for (int i = 0; i < properStats.Length; i++)
 		{
 			if (properStats[i] !=1)
 			{
-				firstTime = true;
+				pointsLocked = true;
 			}
 		}
 		
-		if (!firstTime)
+		if (!pointsLocked)
 		{
 			GameObject.FindGameObjectWithTag("TutorialMessager").GetComponent<Typewriter>().DisplayMessage(tutorialMessage);
 		}

@@ -109,15 +109,15 @@ public class ThornAttack : MonoBehaviour {
 		//check for collision with player 
 		if(other.tag == "NetworkAvatar"){
 			
-			GameAIScript piScript = other.GetComponent<GameAIScript>();
-			GameAIScript towerScript = owner.GetComponent<GameAIScript>();
+			GameAIScript otherScript = other.GetComponent<GameAIScript>();
+			GameAIScript ownerScript = owner.GetComponent<GameAIScript>();
 			
-			if(teamID != piScript.teamID){
+			if(teamID != otherScript.teamID){
 		
-				towerScript.PerformDamageReaction(damage);
-                piScript.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;
+				ownerScript.PerformDamageReaction(damage);
+                otherScript.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;
                 // The class ID is sent as 0 here, not the owner's classID.
-                other.networkView.RPC("HitPlayer", RPCMode.All, damage, 0, towerScript.playerID);
+                other.networkView.RPC("HitPlayer", RPCMode.All, damage, 0, ownerScript.playerID);
 				
 				Network.Instantiate(explosionEffect, transform.position, Quaternion.identity,0);
 				DestroyProjectile();

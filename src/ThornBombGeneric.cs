@@ -96,8 +96,8 @@ public class ThornBombGeneric : MonoBehaviour {
 			Vector3 newMovementVector = new Vector3(Mathf.Cos(radianDivisions * i), Mathf.Sin(radianDivisions * i), 0);
 			// Each thorn is spawned over the network first and then configured locally. Its
 			// rotation is set after its direction is assigned.
-			GameObject spawnedPlayer = (GameObject)(Network.Instantiate(thornObject, transform.position, Quaternion.identity, 0));
-			SpawnedThorn thornScript = spawnedPlayer.GetComponent<SpawnedThorn>();
+			GameObject spawnedThorn = (GameObject)(Network.Instantiate(thornObject, transform.position, Quaternion.identity, 0));
+			SpawnedThorn thornScript = spawnedThorn.GetComponent<SpawnedThorn>();
 			thornScript.damage = thornDamage;
 			thornScript.range = thornRange;
 			thornScript.lifetime = thornLifetime;

@@ -52,8 +52,8 @@ public class TurretBots : MonoBehaviour {
 		temp = Instantiate(botAttack, transform.position,
 							Quaternion.identity) as GameObject;
 		
-		Vector3 spawnPoint = currentTarget.transform.position;
-		Vector3 difference = spawnPoint - transform.position;
+		Vector3 targetPosition = currentTarget.transform.position;
+		Vector3 difference = targetPosition - transform.position;
 		difference.Normalize();
 		
 		BotAttack botSpell = (BotAttack)temp.GetComponent("BotAttack");
