@@ -207,7 +207,6 @@ public class WaterTrapUtility : MonoBehaviour {
 			
 			myAI.PerformDamageReaction(damage);
 			otherAI.assistTagged = GLOBALS.ASSIST_CREDIT_TIME;
-			// Buffered RPCs also reach players who join later.
 			other.networkView.RPC("HitPlayer", RPCMode.All, damage, myAI.classID, myAI.playerID);
 			MetricsData.waterTrapHits++;
 			MetricsData.waterTrapDamage+=damage;
